@@ -1,0 +1,17 @@
+using System.Windows.Forms;
+
+
+namespace BranoNex
+{
+	/// <summary>
+	/// Stop signal shared with threads, keyed by the string passed in mb.
+	/// </summary>
+	public interface flag
+	{
+		void SetFlag(string mb);
+		void ClearFlag(string mb);
+		void CountFlagDown(string mb);
+		void AddPermittedMethod(string mb, string declarationsubroutineidentity);
+		bool IsFlagSet();
+	}
+}
