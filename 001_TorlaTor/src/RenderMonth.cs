@@ -547,7 +547,7 @@ namespace TorlaTor
         /// <summary>
         /// Walks back at most six days, which always reaches a Monday for a valid date.
         /// </summary>
-        static DateTime getPrevMonday(DateTime startdate)
+        internal static DateTime getPrevMonday(DateTime startdate)
         {
             if (startdate.DayOfWeek == DayOfWeek.Monday)
                 return startdate;

@@ -2422,7 +2422,7 @@ namespace BranoNex
             if (tlcc != null)
             {
                 clickControlCancelClickMode cancelmode = tlcc.clickControlCancelClick();
-                if (cancelmode == clickControlCancelClickMode.cancelSingleclickDoubleclick || cancelmode == clickControlCancelClickMode.cancelNoClick)
+                if (cancelmode == clickControlCancelClickMode.cancelMouseclickClick || cancelmode == clickControlCancelClickMode.cancelNoClick)
                     this.embeddedObject_helper(sender, e);
                 tlcc.ClickControlDoubleClick(sender, e);
             }

@@ -84,7 +84,7 @@ namespace BranoNex
 
         public sorttype SortType { get { return _sorttype; } set { _sorttype = value; } }
 
-        public enum sorttype {stDecimal, stInteger, stLong, stDate, stAlphabetical, stNoLibrarySort}
+        public enum sorttype {stDecimal, stInteger, stLong, stDate, stAlphabetical, stNoLibrarySort, SortColorAsc}
     }
 
 

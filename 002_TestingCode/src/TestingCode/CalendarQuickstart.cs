@@ -21,7 +21,7 @@ namespace TestingCode
         static String[] Scopes = { CalendarService.Scope.CalendarReadonly };
         static String ApplicationName = "Google Calendar API .NET Quickstart";
 
-         static void TestProg(String[] args)
+         internal static void TestProg(String[] args)
         {
             UserCredential credential;
 

@@ -107,7 +107,7 @@ namespace TestingCode
             // The phrase match is case-sensitive.
             textBoxAddress.Text = a.Contains("Welcome to Harbourview") ? "true" : "false";
             richTextBox1.Text = a;
-            TestingCode.FormTextEdit fte = new TestingCode.FormTextEdit(a);
+            BranoNex.FormTextEdit fte = new BranoNex.FormTextEdit(a);
             fte.ShowDialog();
 
         }

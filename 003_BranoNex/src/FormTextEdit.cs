@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace TestingCode
+namespace BranoNex
 {
 
 

@@ -1,4 +1,4 @@
-namespace TestingCode
+namespace BranoNex
 {
     partial class FormTextEdit
     {
