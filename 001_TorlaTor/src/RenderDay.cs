@@ -247,7 +247,6 @@ namespace TorlaTor
 
                         if (dbrieb == null)
                         {
-                            calevents.Clear();
                             calevents.Add(new DbaseEventBounds(tmp, "dbase item event", dbri.Eventid, dbri.StartDate, column));
                         }
                         else

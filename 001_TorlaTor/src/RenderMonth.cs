@@ -585,8 +585,15 @@ namespace TorlaTor
         public static void showDayViewFrame(StickCalendar scal, DateTime startdate, PaintEventArgs e)
         {
         }
+        /// <summary>
+        /// Drops the event hit boxes of every view, so none from the view or dates just left stays
+        /// to be hovered or clicked.
+        /// </summary>
         public static void ClearCanvas()
         {
+            calevents.Clear();
+            RenderWeek.calevents.Clear();
+            RenderDay.calevents.Clear();
         }
     }
 }
