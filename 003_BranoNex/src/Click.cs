@@ -25,15 +25,16 @@ namespace BranoNex
 
         public void MousePress(object sender, MouseEventArgs e)
         {
+            if (pendingsender != sender)
+                raisePendingClick();
             MouseDown?.Invoke(sender, e);
-            if (pendingsender != null && pendingsender == sender)
+            if (pendingsender == sender)
             {
                 timer.Stop();
                 pendingsender = null;
                 DoubleClick?.Invoke(sender, e);
                 return;
             }
-            raisePendingClick();
             pendingsender = sender;
             pendingargs = e;
             timer.Start();

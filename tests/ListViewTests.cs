@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Windows.Forms;
+using BranoNex;
+using Xunit;
+
+/// <summary>
+/// What of the list view runs under Mono: the click decisions, the flag, the sort comparer, the
+/// check box state cycles and an embedded editor.
+/// </summary>
+public class ListViewTests
+{
+    static readonly MouseEventArgs press = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
+
+    static void Wait(int milliseconds)
+    {
+        Stopwatch sw = Stopwatch.StartNew();
+        while (sw.ElapsedMilliseconds < milliseconds)
+            Application.DoEvents();
+    }
+
+    static void PastDoubleClickTime() => Wait(SystemInformation.DoubleClickTime + 300);
+
+    static List<string> Record(Click click)
+    {
+        List<string> seen = new List<string>();
+        click.MouseDown += (s, e) => seen.Add("down " + s);
+        click.MouseClick += (s, e) => seen.Add("click " + s);
+        click.DoubleClick += (s, e) => seen.Add("double " + s);
+        return seen;
+    }
+
+    [Fact]
+    public void OnePressGivesMouseDownAtOnceAndMouseClickAfterTheDoubleClickTime()
+    {
+        Click click = new Click();
+        List<string> seen = Record(click);
+        click.MousePress("a", press);
+        Assert.Equal(new[] { "down a" }, seen);
+        PastDoubleClickTime();
+        Assert.Equal(new[] { "down a", "click a" }, seen);
+    }
+
+    [Fact]
+    public void TwoQuickPressesGiveADoubleClickOnly()
+    {
+        Click click = new Click();
+        List<string> seen = Record(click);
+        click.MousePress("a", press);
+        click.MousePress("a", press);
+        PastDoubleClickTime();
+        Assert.Equal(new[] { "down a", "down a", "double a" }, seen);
+    }
+
+    [Fact]
+    public void PressesOnDifferentSendersAreSingleClicks()
+    {
+        Click click = new Click();
+        List<string> seen = Record(click);
+        click.MousePress("a", press);
+        click.MousePress("b", press);
+        Assert.Equal(new[] { "down a", "click a", "down b" }, seen);
+        PastDoubleClickTime();
+        Assert.Equal("click b", seen[3]);
+    }
+
+    class Owner : IClickThread
+    {
+        public readonly List<string> seen = new List<string>();
+        public void ClickMouseClick(object sender, MouseEventArgs e) => seen.Add("click");
+        public void ClickDoubleClick(object sender, MouseEventArgs e) => seen.Add("double");
+        public void ClickMouseDown(object sender, MouseEventArgs e) => seen.Add("down");
+    }
+
+    [Fact]
+    public void ClickThreadAnswersThroughItsOwner()
+    {
+        Owner owner = new Owner();
+        ClickThread click = new ClickThread(owner);
+        click.MousePress(owner, null);
+        PastDoubleClickTime();
+        click.MousePress(owner, null);
+        click.MousePress(owner, null);
+        Assert.Equal(new[] { "down", "click", "down", "down", "double" }, owner.seen);
+    }
+
+    [Fact]
+    public void OnlyPermittedMethodsSetAndCountDownTheFlag()
+    {
+        Flag flag = new Flag(2, "owner");
+        flag.AddPermittedMethod("allowed", "owner");
+        flag.AddPermittedMethod("intruder", "someone else");
+        flag.SetFlag("intruder");
+        Assert.False(flag.IsFlagSet());
+        flag.SetFlag("allowed");
+        flag.CountFlagDown("intruder");
+        flag.CountFlagDown("allowed");
+        Assert.True(flag.IsFlagSet());
+        flag.CountFlagDown("allowed");
+        flag.CountFlagDown("allowed");
+        Assert.False(flag.IsFlagSet());
+        flag.SetFlag("allowed");
+        flag.ClearFlag("allowed");
+        Assert.False(flag.IsFlagSet());
+    }
+
+    static int Compare(TLVColumn.sorttype type, string x, string y, SortOrder order = SortOrder.Ascending)
+    {
+        ListViewItemComparer comparer = new ListViewItemComparer { ColumnIndex = 1, ColumnType = type, SortDirection = order };
+        return Math.Sign(comparer.Compare(new ListViewItem(new[] { "", x }), new ListViewItem(new[] { "", y })));
+    }
+
+    [Fact]
+    public void TheComparerSortsEachColumnTypeByItsValue()
+    {
+        Assert.Equal(-1, Compare(TLVColumn.sorttype.stDate, "2020-02-01", "2020-10-01"));
+        Assert.Equal(-1, Compare(TLVColumn.sorttype.stDecimal, "$900.50", "$1,200.25"));
+        Assert.Equal(1, Compare(TLVColumn.sorttype.stInteger, "10", "9"));
+        Assert.Equal(1, Compare(TLVColumn.sorttype.stLong, "10000000000", "9"));
+        Assert.Equal(-1, Compare(TLVColumn.sorttype.stAlphabetical, "charles", "Harper"));
+        Assert.Equal(1, Compare(TLVColumn.sorttype.stDecimal, "$900.50", "$1,200.25", SortOrder.Descending));
+        Assert.Equal(0, Compare(TLVColumn.sorttype.SortColorAsc, "b", "a"));
+        Assert.Equal(-1, new ListViewItemComparer().Compare(null, new ListViewItem()));
+    }
+
+    [Fact]
+    public void UnparsableValuesSortFirstOrByTheirText()
+    {
+        Assert.Equal(-1, Compare(TLVColumn.sorttype.stDate, "someday", "2020-01-01"));
+        Assert.Equal(-1, Compare(TLVColumn.sorttype.stDate, "never", "someday"));
+        Assert.Equal(1, Compare(TLVColumn.sorttype.stInteger, "n/a", "0"));
+        Assert.Equal(-1, Compare(TLVColumn.sorttype.stInteger, "n/a", "3"));
+        Assert.Equal(0, DataParseUtility.ParseInt("10000000000"));
+        Assert.Equal(0m, DataParseUtility.ParseDecimal("1.2.3"));
+    }
+
+    static void ClickCentre(Control box)
+    {
+        box.Size = new System.Drawing.Size(60, 24);
+        Ui.Raise(box, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 30, 12, 0));
+    }
+
+    [Fact]
+    public void QuadStateCheckBoxCyclesThroughItsFourStates()
+    {
+        using (QuadStateCheckBox box = new QuadStateCheckBox { QChecked = QuadStateCheckBox.CheckedState.Checked })
+        {
+            string states = "";
+            for (int i = 0; i < 4; i++)
+            {
+                ClickCentre(box);
+                states += box.QChecked + " ";
+            }
+            Assert.Equal("MixedChecked UnChecked MixedUnChecked Checked ", states);
+        }
+    }
+
+    [Fact]
+    public void TriStateCheckBoxGoesToItsThirdStateAfterChecked()
+    {
+        using (TriStateCheckBox box = new TriStateCheckBox { ThirdState = TriStateCheckBox.ThirdStateMode.Undetermined })
+        {
+            string states = "";
+            for (int i = 0; i < 4; i++)
+            {
+                ClickCentre(box);
+                states += box.checkedState + " ";
+            }
+            Assert.Equal("UnChecked Checked Undetermined UnChecked ", states);
+            box.EmbeddedControl = true;
+            Ui.Raise(box, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+            Assert.Equal(TriStateCheckBox.CheckedStateMode.UnChecked, box.checkedState);
+        }
+    }
+
+    [Fact]
+    public void GallavoCheckBoxTogglesOnASingleClickOnly()
+    {
+        using (GallavoCheckBox box = new GallavoCheckBox())
+        {
+            int doubles = 0;
+            box.DoubleClick += (s, e) => doubles++;
+            ClickCentre(box);
+            PastDoubleClickTime();
+            Assert.True(box.Checked);
+            ClickCentre(box);
+            ClickCentre(box);
+            PastDoubleClickTime();
+            Assert.True(box.Checked);
+            Assert.Equal(1, doubles);
+        }
+    }
+
+    [Fact]
+    public void AnEmbeddedEditorReadsAndWritesItsCell()
+    {
+        ListViewItem.ListViewSubItem cell = new ListViewItem(new[] { "a", "old" }).SubItems[1];
+        using (TextCellEditorEmbeddedControl editor = new TextCellEditorEmbeddedControl())
+        {
+            editor.getTLVText(cell);
+            Assert.Equal("old", editor.Text);
+            editor.Text = "new";
+            editor.setTLVText(cell);
+            Assert.Equal("new", cell.Text);
+        }
+    }
+}
