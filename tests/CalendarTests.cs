@@ -191,7 +191,7 @@ public class CalendarTests : IDisposable
     {
         Open();
         List<string> shown = new List<string>();
-        using (Ui.AnswerModals(f => f.GetType().Name == "MessageBoxForm", f => { shown.Add(f.Controls.Cast<Control>().Aggregate(f.Text, (t, c) => t + c.Text) + Ui.Field(f, "msgbox_text")); f.Close(); }))
+        using (Ui.AnswerModals(f => f.GetType().Name == "MessageBoxForm" && f.Text == "", f => { shown.Add(f.Controls.Cast<Control>().Aggregate(f.Text, (t, c) => t + c.Text) + Ui.Field(f, "msgbox_text")); f.Close(); }))
             Press(RenderMonth.buttons, ButtonId.version);
         Assert.Contains("Version " + DateTime.Today.ToString("yyyy-MM"), shown.Single());
     }
