@@ -17,7 +17,7 @@ static class Ui
 
     public static void Raise(Control control, string onevent, EventArgs e)
     {
-        typeof(Control).GetMethod(onevent, Hidden, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
+        control.GetType().GetMethod(onevent, Hidden, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
     }
 
     public static void MouseUp(Control control, Point p) => Raise(control, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));

@@ -185,7 +185,7 @@ namespace TestingCode
             // ItemCheck fires before the state changes, so NewValue is the coming state. The
             // folder comes from the selected tree node.
             string dir = treeViewDirSelection.SelectedNode.Text;
-            DirFile df = new DirFile(dir, checkedListBox1.Items[e.Index].ToString());
+            DirFile df = new DirFile(dir, ((FileInfo)checkedListBox1.Items[e.Index]).Name);
 
             if (e.NewValue == CheckState.Checked)
             {
