@@ -40,10 +40,8 @@ public class CalendarTests : IDisposable
     void GoToMonth(int year, int month)
     {
         DateTime target = new DateTime(year, month, 1);
-        while (new DateTime(cal.cmv.StartDate.Year, cal.cmv.StartDate.Month, 1) > target)
-            Ui.MouseUp(cal, Ui.Centre(RenderMonth.buttons.Single(b => b.buttonId == ButtonId.lastmonth).Bounds));
-        while (new DateTime(cal.cmv.StartDate.Year, cal.cmv.StartDate.Month, 1) < target)
-            Ui.MouseUp(cal, Ui.Centre(RenderMonth.buttons.Single(b => b.buttonId == ButtonId.nextmonth).Bounds));
+        for (int i = 0; i < 1000 && new DateTime(cal.cmv.StartDate.Year, cal.cmv.StartDate.Month, 1) != target; i++)
+            Ui.MouseUp(cal, Ui.Centre(RenderMonth.buttons.Single(b => b.buttonId == (cal.cmv.StartDate > target ? ButtonId.lastmonth : ButtonId.nextmonth)).Bounds));
         Ui.Paint(cal);
         Ui.Paint(cal);
     }
@@ -191,9 +189,9 @@ public class CalendarTests : IDisposable
     {
         Open();
         List<string> shown = new List<string>();
-        using (Ui.AnswerModals(f => f.GetType().Name == "MessageBoxForm" && f.Text == "", f => { shown.Add(f.Controls.Cast<Control>().Aggregate(f.Text, (t, c) => t + c.Text) + Ui.Field(f, "msgbox_text")); f.Close(); }))
+        using (Ui.AnswerModals(f => f.GetType().Name == "MessageBoxForm" && f.Text == "", f => { shown.Add((string)Ui.Field(f, "msgbox_text")); f.Close(); }))
             Press(RenderMonth.buttons, ButtonId.version);
-        Assert.Contains("Version " + DateTime.Today.ToString("yyyy-MM"), shown.Single());
+        Assert.StartsWith("Version " + DateTime.Today.ToString("yyyy-MM"), shown.Single());
     }
 
     [Fact]

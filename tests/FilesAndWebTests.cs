@@ -102,6 +102,23 @@ public class FilesAndWebTests
     }
 
     /// <summary>
+    /// Runs what is posted to it when the test's own loop asks.
+    /// </summary>
+    class ThisThread : SynchronizationContext
+    {
+        readonly System.Collections.Concurrent.ConcurrentQueue<Action> posted = new System.Collections.Concurrent.ConcurrentQueue<Action>();
+
+        public override void Post(SendOrPostCallback d, object state) => posted.Enqueue(() => d(state));
+
+        public bool RunPosted()
+        {
+            while (posted.TryDequeue(out Action next))
+                next();
+            return true;
+        }
+    }
+
+    /// <summary>
     /// A proxy on this machine that answers every request with the page given.
     /// </summary>
     static string ServeOnce(TcpListener listener, string page)
@@ -111,8 +128,12 @@ public class FilesAndWebTests
         {
             StringBuilder request = new StringBuilder();
             byte[] buffer = new byte[4096];
-            while (!request.ToString().Contains("\r\n\r\n"))
-                request.Append(Encoding.ASCII.GetString(buffer, 0, stream.Read(buffer, 0, buffer.Length)));
+            int read = 1;
+            while (read > 0 && !request.ToString().Contains("\r\n\r\n"))
+            {
+                read = stream.Read(buffer, 0, buffer.Length);
+                request.Append(Encoding.ASCII.GetString(buffer, 0, read));
+            }
             byte[] body = Encoding.UTF8.GetBytes(page);
             byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/html\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
             stream.Write(head, 0, head.Length);
@@ -148,15 +169,18 @@ public class FilesAndWebTests
             Assert.Equal(System.Drawing.Color.Red.ToArgb(), marker(1).ToArgb());
 
             string requested = null;
-            Thread server = new Thread(() => requested = ServeOnce(listener, "<html>Welcome to Harbourview</html>"));
+            Thread server = new Thread(() => requested = ServeOnce(listener, "<html>Welcome to Harbourview</html>")) { IsBackground = true };
             server.Start();
             string edited = null;
+            // As under Application.Run, the awaits of "check content" come back to this thread.
+            ThisThread context = new ThisThread();
+            SynchronizationContext.SetSynchronizationContext(context);
             using (Ui.AnswerModals(f => f is BranoNex.FormTextEdit, f => { edited = ((BranoNex.FormTextEdit)f).EditText; f.Close(); }))
             {
                 Get<Button>(form, "buttonContent").PerformClick();
-                Pump(() => edited != null);
+                Pump(() => context.RunPosted() && edited != null);
             }
-            server.Join();
+            server.Join(10000);
             Assert.StartsWith("GET http://www.dotnetframework.org/default.aspx/", requested);
             Assert.Equal("true", Get<TextBox>(form, "textBoxAddress").Text);
             Assert.Equal("<html>Welcome to Harbourview</html>", Get<RichTextBox>(form, "richTextBox1").Text);

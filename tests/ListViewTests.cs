@@ -20,7 +20,7 @@ public class ListViewTests
             Application.DoEvents();
     }
 
-    static void PastDoubleClickTime() => Wait(SystemInformation.DoubleClickTime + 300);
+    static void PastDoubleClickTime() => Wait(SystemInformation.DoubleClickTime + 1000);
 
     static List<string> Record(Click click)
     {

@@ -2,7 +2,11 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Messaging;
 using MySql.Data.MySqlClient;
@@ -15,7 +19,6 @@ using Xunit;
 public class RegistrationTests
 {
     static readonly string db = Environment.GetEnvironmentVariable("REGISTRATION_DB") ?? "Server=localhost;Database=registration;Uid=rego;Pwd=rego;";
-    const string unreachable = "Server=127.0.0.1;Port=1;Database=registration;Uid=rego;Pwd=rego;Connection Timeout=2;";
     const string prog = "TestProg";
     const string rego = "AB12-CD34-EF56-GH78-JK90";
     const string alert = "Alert from TestingCode (by Northwind Software Ltd)";
@@ -99,7 +102,8 @@ public class RegistrationTests
     }
 
     /// <summary>
-    /// Waits for the alert that ShowMessage shows on its own thread, then closes it there.
+    /// Waits for the alert that ShowMessage shows on its own thread, closes it there and waits
+    /// for that thread to end.
     /// </summary>
     static string CloseAlert(string method)
     {
@@ -107,30 +111,46 @@ public class RegistrationTests
         Form shown = null;
         while (shown == null && sw.ElapsedMilliseconds < 10000)
         {
-            System.Threading.Thread.Sleep(50);
+            Thread.Sleep(50);
             shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == alert && f.IsHandleCreated && ((string)Ui.Field(f, "msgbox_text")).StartsWith(method));
         }
         if (shown == null)
             return null;
         string text = (string)Ui.Field(shown, "msgbox_text");
         shown.Invoke(new Action(shown.Close));
-        while (Application.OpenForms.Cast<Form>().Contains(shown) && sw.ElapsedMilliseconds < 20000)
-            System.Threading.Thread.Sleep(50);
-        ShowMessage.CloseMessageBox();
+        ((Thread)typeof(ShowMessage).GetField("t", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))?.Join(10000);
         return text;
     }
 
     [Fact]
     public void AnUnreachableServerGivesMinusOneOrEmptyAndLogsTheError()
     {
-        Assert.Equal(-1, RegistrationDbToolsMySql.getLastRegoIDInDB(prog, unreachable));
-        string log = File.ReadAllText(HandleErrorMessage.LogFile);
-        Assert.StartsWith("Database error", log);
-        Assert.Contains("getLastRegoIDInDB", log);
-        Assert.StartsWith("getLastRegoIDInDB - Connection or conversion problem.", CloseAlert("getLastRegoIDInDB"));
-        Assert.Equal("", RegistrationDbToolsMySql.getLastRegoInDB(prog, unreachable));
-        Assert.Contains("getLastRegoInDB", File.ReadAllText(HandleErrorMessage.LogFile));
-        Assert.StartsWith("getLastRegoInDB", CloseAlert("getLastRegoInDB"));
+        // A server that takes connections and never answers, so each lookup fails after the
+        // connection timeout; the alert of the inner lookup is closed before the outer one fails.
+        TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+        silent.Start();
+        string unreachable = "Server=127.0.0.1;Port=" + ((IPEndPoint)silent.LocalEndpoint).Port + ";Database=registration;Uid=rego;Pwd=rego;Connection Timeout=4;";
+        try
+        {
+            Assert.Equal(-1, RegistrationDbToolsMySql.getLastRegoIDInDB(prog, unreachable));
+            string log = File.ReadAllText(HandleErrorMessage.LogFile);
+            Assert.StartsWith("Database error", log);
+            Assert.Contains("getLastRegoIDInDB", log);
+            Assert.StartsWith("getLastRegoIDInDB - Connection or conversion problem.", CloseAlert("getLastRegoIDInDB"));
+
+            string inner = null;
+            Thread closer = new Thread(() => inner = CloseAlert("getLastRegoIDInDB")) { IsBackground = true };
+            closer.Start();
+            Assert.Equal("", RegistrationDbToolsMySql.getLastRegoInDB(prog, unreachable));
+            closer.Join();
+            Assert.NotNull(inner);
+            Assert.Contains("getLastRegoInDB", File.ReadAllText(HandleErrorMessage.LogFile));
+            Assert.StartsWith("getLastRegoInDB", CloseAlert("getLastRegoInDB"));
+        }
+        finally
+        {
+            silent.Stop();
+        }
     }
 
     [Fact]
