@@ -36,7 +36,7 @@ namespace Google.Apis.Calendar.v3
 
         public class ListRequest
         {
-            public enum OrderByEnum { StartTime, Updated }
+            public enum OrderByEnum { StartTime }
 
             public DateTime? TimeMin { get; set; }
             public bool? ShowDeleted { get; set; }
