@@ -103,6 +103,8 @@ public class CalendarTests : IDisposable
     [Fact]
     public void November2020ShowsTheSampleEventsAsLines()
     {
+        // Cells this tall would let an unclamped last day run past the bottom.
+        form.ClientSize = new Size(800, 700);
         Open();
         GoToMonth(2020, 11);
         List<DbaseEventBounds> drawn = DrawnEvents;
@@ -110,10 +112,13 @@ public class CalendarTests : IDisposable
         Assert.All(drawn, b => Assert.InRange(b.Datetime.Date, new DateTime(2020, 11, 7), new DateTime(2020, 11, 12)));
         List<DbaseEventBounds> item9 = drawn.Where(b => b.eventId == 9).OrderBy(b => b.Datetime).ToList();
         Assert.Equal(new[] { 10, 11, 12 }, item9.Select(b => b.Datetime.Day));
-        // The middle day runs through the whole cell, the later days start at its top.
+        // The middle day runs through the whole cell, the later days start at its top, and the
+        // last day (ending at noon) stays inside its cell.
         DateCellBounds cell11 = HelperClasses.getCellRecord(RenderMonth.monthdaybounds, new DateTime(2020, 11, 11));
+        DateCellBounds cell12 = HelperClasses.getCellRecord(RenderMonth.monthdaybounds, new DateTime(2020, 11, 12));
         Assert.True(item9[1].Bounds.Height > item9[0].Bounds.Height && item9[1].Bounds.Height > cell11.Bounds.Height / 2);
-        Assert.Equal(item9[1].Bounds.Y - cell11.Bounds.Y, item9[2].Bounds.Y - HelperClasses.getCellRecord(RenderMonth.monthdaybounds, new DateTime(2020, 11, 12)).Bounds.Y);
+        Assert.Equal(item9[1].Bounds.Y - cell11.Bounds.Y, item9[2].Bounds.Y - cell12.Bounds.Y);
+        Assert.True(item9[2].Bounds.Bottom < cell12.Bounds.Bottom);
     }
 
     [Fact]

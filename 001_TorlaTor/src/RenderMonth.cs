@@ -106,7 +106,7 @@ namespace TorlaTor
                 // Rendering of months text.
                 if (HelperClasses.areRectLinesPartiallyContained(e.ClipRectangle, headerrect)) {
                     e.Graphics.DrawRectangle(myPen, headerrect);
-                    var headertext = startdate.ToString("MMMM") + " " + startdate.Year.ToString();
+                    var headertext = month.ToString("MMMM") + " " + month.Year.ToString();
                     sizetext = TextRenderer.MeasureText(headertext, font);
                     e.Graphics.DrawString(headertext, font, myBrushBlack, headerrect.X + headerrect.Width / 2 - sizetext.Width / 2, headerrect.Y + 2);
                 }
@@ -266,7 +266,8 @@ namespace TorlaTor
                 int lowestpoint = boundsdevlatedbytextheight.Y + boundsdevlatedbytextheight.Height;
 
                 // A day after the first of a multi-day event starts at the top of the area. Middle
-                // days fill the whole height, and the last day ends after the remaining duration.
+                // days fill the whole height, and the last day ends after the remaining duration,
+                // clamped to the bottom edge like a daytime event.
                 if (dbri.StartDate.Hour == 0 && HelperClasses.notFirstOfMultiDay(dbri, calevents))
                 {
                     point1.Y = boundsdevlatedbytextheight.Y;
@@ -276,7 +277,7 @@ namespace TorlaTor
                     {
                         TimeSpan ts = dbri.EndDate - dbri.StartDate;
                         double hours = ((double)ts.TotalMinutes / 60);
-                        point2.Y = point1.Y + (int)(fullday * hours);
+                        point2.Y = Math.Min(point1.Y + (int)(fullday * hours), lowestpoint);
                     }
                     l = new Line(point1, point2);
                 }
