@@ -187,6 +187,16 @@ public class CalendarTests : IDisposable
         Assert.Contains("Christmas", christmas.Text);
         GoToMonth(2021, 2);
         Assert.Contains("Waitangi", RenderMonth.calholidays.Single(h => h.Datetime == new DateTime(2021, 2, 6)).Text);
+        // The day view marks the holiday of its own date.
+        Ui.MouseUp(cal, Ui.Centre(HelperClasses.getCellRecord(RenderMonth.monthdaybounds, new DateTime(2021, 2, 6)).BoundsText));
+        Press(RenderMonth.buttons, ButtonId.dayview);
+        Ui.Paint(cal);
+        Assert.Contains("Waitangi", RenderDay.calholidays.Single().Text);
+        // A week view moved by the host to a week with a holiday it does not show still paints.
+        Press(RenderDay.buttons, ButtonId.weekview);
+        cal.CalendarDate = new DateTime(2020, 12, 25);
+        Ui.Paint(cal);
+        Press(RenderWeek.buttons, ButtonId.monthview);
     }
 
     [Fact]

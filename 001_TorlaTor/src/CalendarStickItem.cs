@@ -69,9 +69,9 @@ namespace TorlaTor
             }
             else _divend = _end;
 
-            // Start ticks minus end ticks, divided by 1000; this is negative when the end is
-            // later, and then the empty rectangle is returned.
-            long day_diff = (_start.Ticks - _divend.Ticks) / 1000;
+            // End ticks minus start ticks, divided by 1000; only an end before the start gives a
+            // negative length, and then the empty rectangle is returned.
+            long day_diff = (_divend.Ticks - _start.Ticks) / 1000;
 
             if (day_diff >= 0)
             {

@@ -42,11 +42,11 @@ namespace TorlaTor
         }
         private Rectangle getTextSize(string text)
         {
-            Font font = new Font("Courier New", 10);
+            using Font font = new Font("Courier New", 10);
             // A 1x1 bitmap is only used to get a Graphics object for MeasureString; nothing is
             // drawn on it.
-            Image img = new Bitmap(1, 1);
-            Graphics drawing = Graphics.FromImage(img);
+            using Image img = new Bitmap(1, 1);
+            using Graphics drawing = Graphics.FromImage(img);
 
             SizeF textSize = drawing.MeasureString(text, font);
             // Rounding up makes the rectangle never smaller than the measured text.

@@ -136,15 +136,15 @@ namespace TorlaTor
             // createBoundsForDateCells.
             createWeekDayHolidays(scal, e);
 
-            SolidBrush textbrush = new SolidBrush(Color.Black);
-            SolidBrush textbrushunselected = new SolidBrush(Color.Gray);
-            SolidBrush textbrushunselectedholiday = new SolidBrush(Color.LightGray);
+            using SolidBrush textbrush = new SolidBrush(Color.Black);
+            using SolidBrush textbrushunselected = new SolidBrush(Color.Gray);
+            using SolidBrush textbrushunselectedholiday = new SolidBrush(Color.LightGray);
 
-            SolidBrush eventbrush = new SolidBrush(Color.Red);
-            SolidBrush eventbrushhover = new SolidBrush(Color.Blue);
-            Pen eventpen = new Pen(Color.Red);
+            using SolidBrush eventbrush = new SolidBrush(Color.Red);
+            using SolidBrush eventbrushhover = new SolidBrush(Color.Blue);
+            using Pen eventpen = new Pen(Color.Red);
 
-            Font font = new Font("Arial", 14);
+            using Font font = new Font("Arial", 14);
 
             using (Pen p = new Pen(Color.Black))
             {
@@ -215,7 +215,7 @@ namespace TorlaTor
                     if (cdd == null)
                         continue;
 
-                    Pen daypen = new Pen(Color.Black, 2);
+                    using Pen daypen = new Pen(Color.Black, 2);
                     cdd.DbaseReadItem.Sort();
                     int column = -1;
 
@@ -595,10 +595,10 @@ namespace TorlaTor
 
         static void createWeekDayHolidays(StickCalendar scal, PaintEventArgs e)
         {
-            Font font = new Font("Arial", 14);
+            using Font font = new Font("Arial", 14);
             Size sizetext = TextRenderer.MeasureText("H", font);
 
-            foreach (CalendarWeekDay cwd in CalendarWeekDay.calendarweekdaylist)
+            foreach (CalendarDayDay cwd in CalendarDayDay.calendardaydaylist)
             {
                 // Holidays are matched to an existing marker by their text. Two holidays with the
                 // same name would therefore share one HolidayBounds entry.

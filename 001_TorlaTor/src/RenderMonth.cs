@@ -91,12 +91,12 @@ namespace TorlaTor
             createMonthDays(scal, e);
             createMonthDayHolidays(scal, e);
 
-            SolidBrush myBrushBlack = new SolidBrush(Color.Black);
-            SolidBrush myBrushGrey = new SolidBrush(Color.Gray);
-            SolidBrush myBrushLightGrey = new SolidBrush(Color.LightGray);
-            SolidBrush myBrushRed = new SolidBrush(Color.Red);
-            Pen myPenRed = new Pen(Color.Red);
-            Font font = new Font("Arial", 14);
+            using SolidBrush myBrushBlack = new SolidBrush(Color.Black);
+            using SolidBrush myBrushGrey = new SolidBrush(Color.Gray);
+            using SolidBrush myBrushLightGrey = new SolidBrush(Color.LightGray);
+            using SolidBrush myBrushRed = new SolidBrush(Color.Red);
+            using Pen myPenRed = new Pen(Color.Red);
+            using Font font = new Font("Arial", 14);
             using (Pen myPen = new Pen(Color.Black))
             {
                 // Rendering of main window frame.
@@ -149,7 +149,7 @@ namespace TorlaTor
                     }
                     else
                         {
-                        Pen myPenEvent = new Pen(Color.Black, 2);
+                        using Pen myPenEvent = new Pen(Color.Black, 2);
                         // Sorting before placement makes the column each event gets depend only on
                         // the sort order.
                         cmd.DbaseReadItem.Sort();
@@ -339,7 +339,7 @@ namespace TorlaTor
         /// </summary>
         static void createMonthDayHolidays(StickCalendar scal, PaintEventArgs e)
         {
-            Font font = new Font("Arial", 14);
+            using Font font = new Font("Arial", 14);
             Size sizetext = TextRenderer.MeasureText("H", font);
             foreach (CalendarMonthDay cmd in CalendarMonthDay.calendarmonthdaylist)
             {

@@ -144,14 +144,14 @@ namespace TorlaTor
                 RenderWeek.createWeekDays(scal, e);
                 RenderWeek.createWeekDayHolidays(scal, e);
 
-                SolidBrush mainfontbrush = new SolidBrush(Color.Black);
-                SolidBrush gray = new SolidBrush(Color.Gray);
-                SolidBrush lightgray = new SolidBrush(Color.LightGray);
-                SolidBrush red = new SolidBrush(Color.Red);
-                SolidBrush blue = new SolidBrush(Color.Blue);
+                using SolidBrush mainfontbrush = new SolidBrush(Color.Black);
+                using SolidBrush gray = new SolidBrush(Color.Gray);
+                using SolidBrush lightgray = new SolidBrush(Color.LightGray);
+                using SolidBrush red = new SolidBrush(Color.Red);
+                using SolidBrush blue = new SolidBrush(Color.Blue);
 
-                Pen red2 = new Pen(Color.Red);
-                 Font font = new Font("Arial", 14.0f);
+                using Pen red2 = new Pen(Color.Red);
+                 using Font font = new Font("Arial", 14.0f);
                 using (Pen headerpen = new Pen(Color.Black))
                 {
                     if (HelperClasses.areRectLinesPartiallyContained(
@@ -219,12 +219,13 @@ namespace TorlaTor
                             e.Graphics.DrawString(cell.Text, font, mainfontbrush, cell.Bounds.X + 10,
                             cell.Bounds.Y + 2);
                         }
+                        index++;
 
 
                         CalendarWeekDay cwd = CalendarWeekDay.getThisDate(cell.Datetime);
                         if (cwd != null)
                         {
-                            Pen pen = new Pen(Color.Black, 2);
+                            using Pen pen = new Pen(Color.Black, 2);
                             // The order after sorting decides which event gets the leftmost free
                             // column.
                             cwd.DbaseReadItem.Sort();
@@ -278,7 +279,6 @@ namespace TorlaTor
                                 cell.WarnEllipse.DrawEllipse(e.Graphics);
 
                             
-                            index++;
                         }
 
                     }                  
@@ -535,7 +535,7 @@ namespace TorlaTor
         /// </summary>
         private static void createWeekDayHolidays(StickCalendar scal, PaintEventArgs e)
         {
-            Font font = new Font("Arial", 14.0f);
+            using Font font = new Font("Arial", 14.0f);
             Size sizeh = TextRenderer.MeasureText("H", font);
             foreach (CalendarWeekDay cd in CalendarWeekDay.calendarweekdaylist)
             {
@@ -562,6 +562,9 @@ namespace TorlaTor
                             break;
                         }
                     }
+                    // Only holidays on a shown date get a marker.
+                    if (cellbound == null)
+                        continue;
                     Rectangle hol = new Rectangle(
                         cellbound.Bounds.X + 45,
                         cellbound.Bounds.Y,

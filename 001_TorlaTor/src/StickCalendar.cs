@@ -67,7 +67,9 @@ namespace TorlaTor
 			this.SetStyle(ControlStyles.ResizeRedraw, true); //redraw on resize
 
 			//setup the version string
+#if DEBUG
 			compilermode = " debug";
+#endif
 			v = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
 			ver = Assembly.GetExecutingAssembly().GetName().Version;
 			// Build counts days since 2000-01-01 and Revision counts 2-second steps (20000000
