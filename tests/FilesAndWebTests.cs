@@ -30,11 +30,12 @@ public class FilesAndWebTests
     public void FilesCheckedInSeveralFoldersAreGatheredSorted()
     {
         string root = Path.Combine(Path.GetTempPath(), "selectfiles" + Guid.NewGuid().ToString("N"));
-        foreach (string dir in new[] { "A", "A/A1", "A/A1/A2", "B" })
+        foreach (string dir in new[] { "A", "A/A1", "A/A1/A2", "A/A1 x", "B" })
             Directory.CreateDirectory(Path.Combine(root, dir));
         File.WriteAllText(Path.Combine(root, "A/A1/x.txt"), "");
         File.WriteAllText(Path.Combine(root, "A/A1/a.txt"), "");
         File.WriteAllText(Path.Combine(root, "B/b.txt"), "");
+        File.WriteAllText(Path.Combine(root, "A/c.txt"), "");
         using (FormSelectFiles form = new FormSelectFiles())
         {
             form.Show();
@@ -70,6 +71,11 @@ public class FilesAndWebTests
             Ui.MouseUp(selected, new System.Drawing.Point(1, 1));
             Assert.Equal(new[] { top.Nodes[1].Text + "\\b.txt" }, selected.Items.Cast<string>());
             Assert.Single(selected.CheckedItems);
+
+            // A right click lists a folder's files without selecting the folder.
+            Ui.Raise(tree, "OnNodeMouseClick", new TreeNodeMouseClickEventArgs(top.Nodes[0], MouseButtons.Right, 1, 0, 0));
+            files.SetItemChecked(0, true);
+            Assert.Equal(new[] { top.Nodes[0].Text + "\\c.txt", top.Nodes[1].Text + "\\b.txt" }, selected.Items.Cast<string>());
         }
         Directory.Delete(root, true);
     }
@@ -187,5 +193,20 @@ public class FilesAndWebTests
             Assert.Equal("<html>Welcome to Harbourview</html>", edited);
         }
         listener.Stop();
+
+        // With the request refused, the failure is told.
+        using (FormWebImageList form = new FormWebImageList())
+        {
+            form.Show();
+            string told = null;
+            ThisThread context = new ThisThread();
+            SynchronizationContext.SetSynchronizationContext(context);
+            using (Ui.AnswerModals(f => f.GetType().Name == "MessageBoxForm", f => { told = (string)Ui.Field(f, "msgbox_text"); f.Close(); }))
+            {
+                Get<Button>(form, "buttonContent").PerformClick();
+                Pump(() => context.RunPosted() && told != null);
+            }
+            Assert.NotNull(told);
+        }
     }
 }

@@ -1,13 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.Reflection;
 using System.Windows.Forms;
 using BranoNex;
 using Xunit;
 
 /// <summary>
 /// What of the list view runs under Mono: the click decisions, the flag, the sort comparer, the
-/// check box state cycles and an embedded editor.
+/// check box state cycles, an embedded editor and the form's printing.
 /// </summary>
 public class ListViewTests
 {
@@ -203,6 +206,35 @@ public class ListViewTests
             editor.Text = "new";
             editor.setTLVText(cell);
             Assert.Equal("new", cell.Text);
+        }
+    }
+
+    static void Raise(PrintDocument doc, string onevent, EventArgs e) => typeof(PrintDocument).GetMethod(onevent, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(doc, new object[] { e });
+
+    [Fact]
+    public void PrintingStopsAtAColumnStripThatStartsWiderThanThePage()
+    {
+        using (TestingCode.FormGallavoListView form = new TestingCode.FormGallavoListView())
+        using (Bitmap page = new Bitmap(850, 1100))
+        using (Graphics g = Graphics.FromImage(page))
+        {
+            ListView list = (ListView)Ui.Field(form, "gallavoListView1");
+            list.Columns.Add("a", 100);
+            list.Columns.Add("b", 100);
+            list.Columns.Add("c", 2000);
+            list.Items.Add(new ListViewItem(new[] { "1", "2", "3" }));
+            PrintDocument doc = (PrintDocument)Ui.Field(form, "pdocListView");
+            Raise(doc, "OnBeginPrint", new PrintEventArgs());
+            // Page one holds the first two columns; the third is wider than any page.
+            int pages = 0;
+            PrintPageEventArgs e;
+            do
+            {
+                e = new PrintPageEventArgs(g, new Rectangle(100, 100, 650, 900), new Rectangle(0, 0, 850, 1100), null);
+                Raise(doc, "OnPrintPage", e);
+                pages++;
+            } while (e.HasMorePages && pages < 10);
+            Assert.Equal(2, pages);
         }
     }
 }

@@ -60,7 +60,7 @@ namespace ExtraClasses
 
         public int Length { get { return mystring.Length; } }
 
-        public string ToString()
+        public override string ToString()
         {
             return mystring;
         }

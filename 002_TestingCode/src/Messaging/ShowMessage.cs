@@ -43,9 +43,10 @@ namespace Messaging
             if (t != null && t.IsAlive)
                 t.Abort();
 
-            // The reference is cleared only once the thread has ended, so a still-running thread
-            // stays tracked.
-            if (t != null && !t.IsAlive)
+            // The close is only posted, so the thread is given a second to end, and its window
+            // with it. The reference is cleared only once the thread has ended, so a still-running
+            // thread stays tracked.
+            if (t != null && t.Join(1000))
                 t = null;
         }
 

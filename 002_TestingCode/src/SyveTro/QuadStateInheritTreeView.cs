@@ -78,7 +78,7 @@ namespace SyveTro
             for (int i = 0; i < 4; i++)
             {
                 Bitmap bitmap = new Bitmap(16, 16);
-                Graphics graphic = Graphics.FromImage(bitmap);
+                using Graphics graphic = Graphics.FromImage(bitmap);
                 switch (i)
                 {
                     case 0:
@@ -88,7 +88,7 @@ namespace SyveTro
                         CheckBoxRenderer.DrawCheckBox(graphic, new Point(0, 1), System.Windows.Forms.VisualStyles.CheckBoxState.CheckedNormal);
                         break;
                     case 2:
-                        graphic.DrawRectangle(new Pen(Brushes.Red), 0, 1, 13, 13);
+                        graphic.DrawRectangle(Pens.Red, 0, 1, 13, 13);
                         graphic.FillRectangle(Brushes.Red, 3, 4, 8, 8);
                         break;
                     case 3:

@@ -588,7 +588,7 @@ namespace TestingCode
             iNextCol = 0;
             fTop = marginsArea.Top;
             Brush brush = new SolidBrush(Color.LightGray);
-            Font fontBold = new Font(Font, FontStyle.Bold);
+            using Font fontBold = new Font(Font, FontStyle.Bold);
             // The header band is three bold-font lines tall.
             fHeight = fontBold.GetHeight(graph) * 3;
             fLeft = marginsArea.Left;
@@ -706,7 +706,7 @@ namespace TestingCode
             ++m_nPageNumber;
 
             // Check whether more pages
-            e.HasMorePages = !bFirstColTooWide && (m_nStartRow > 0 && m_nStartRow < iNumberOfItems) || m_nStartCol > 0;
+            e.HasMorePages = !bFirstColTooWide && ((m_nStartRow > 0 && m_nStartRow < iNumberOfItems) || m_nStartCol > 0);
 
             // If no more pages
             if (!e.HasMorePages)

@@ -10,6 +10,10 @@ namespace TestingCode
     {
         string sourcedir;
         /// <summary>
+        /// The folder whose files checkedListBox1 lists.
+        /// </summary>
+        string listeddir;
+        /// <summary>
         /// Holds the selection across folder changes. It is kept sorted and mirrored into
         /// checkedListBoxSelectedFiles.
         /// </summary>
@@ -53,18 +57,19 @@ namespace TestingCode
             List<TreeItem> lint = new List<TreeItem>();
             List<string> diritems = new List<string>();
 
-            // Segment count of the root path. For root C:\Data it is 2, so C:\Data\A gets level
-            // 3-2-1 = 0 and C:\Data\A\B gets level 1.
-            int subfolder = Path.GetFullPath(sourcedir).Split(Path.DirectorySeparatorChar).Length;
+            // Segment count of the root path, less a closing separator. For root C:\Data it is 2,
+            // so C:\Data\A gets level 3-2-1 = 0 and C:\Data\A\B gets level 1; root C:\ counts 1.
+            int subfolder = Path.GetFullPath(sourcedir).TrimEnd(Path.DirectorySeparatorChar).Split(Path.DirectorySeparatorChar).Length;
 
             foreach (string dirstr in Directory.GetDirectories(sourcedir, "*.*",SearchOption.AllDirectories))
             {
                 diritems.Add(dirstr);
             }
 
-            // Sorted so that each folder comes before its subfolders. PopulateTreeSE hangs every
-            // item on the last node seen one level up.
-            diritems.Sort();
+            // Sorted so that each folder comes before its subfolders, and they before its next
+            // sibling: the separator sorts before any character. PopulateTreeSE hangs every item
+            // on the last node seen one level up.
+            diritems.Sort((a, b) => string.Compare(a.Replace(Path.DirectorySeparatorChar, '\0'), b.Replace(Path.DirectorySeparatorChar, '\0'), StringComparison.OrdinalIgnoreCase));
 
             foreach (string dirstr in diritems)
             {
@@ -136,6 +141,7 @@ namespace TestingCode
         private void treeViewDirSelection_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
             checkedListBox1.Items.Clear();
+            listeddir = e.Node.Text;
 
             if (Directory.Exists(e.Node.Text))
             {
@@ -183,8 +189,8 @@ namespace TestingCode
 
 
             // ItemCheck fires before the state changes, so NewValue is the coming state. The
-            // folder comes from the selected tree node.
-            string dir = treeViewDirSelection.SelectedNode.Text;
+            // folder is the one whose files are listed.
+            string dir = listeddir;
             DirFile df = new DirFile(dir, ((FileInfo)checkedListBox1.Items[e.Index]).Name);
 
             if (e.NewValue == CheckState.Checked)

@@ -72,6 +72,7 @@ namespace TestingCode
 
                 // The marker is a 10-pixel square set 10 pixels in from the status cell's left
                 // edge. With column 0 at 240 wide, it spans x 250 to 260.
+                using (brush)
                 e.Graphics.FillRectangle(
                     brush,
                     new Rectangle(e.SubItem.Bounds.Location.X + 10, e.SubItem.Bounds.Location.Y,
@@ -100,22 +101,28 @@ namespace TestingCode
 
         private async void buttonContent_Click(object sender, EventArgs e)
         {
+            try
+            {
+                using var c = await getasync("http://www.dotnetframework.org/default.aspx/DotNET/DotNET/8@0/untmp/Orcas/RTM/ndp/fx/src/xsp/System/Web/Extensions/ui/webcontrols/ListView@cs/1/ListView@cs");
+                string a = await c.Content.ReadAsStringAsync();
 
-            var c = await getasync("http://www.dotnetframework.org/default.aspx/DotNET/DotNET/8@0/untmp/Orcas/RTM/ndp/fx/src/xsp/System/Web/Extensions/ui/webcontrols/ListView@cs/1/ListView@cs");
-            string a = await c.Content.ReadAsStringAsync();
-
-            // The phrase match is case-sensitive.
-            textBoxAddress.Text = a.Contains("Welcome to Harbourview") ? "true" : "false";
-            richTextBox1.Text = a;
-            BranoNex.FormTextEdit fte = new BranoNex.FormTextEdit(a);
-            fte.ShowDialog();
-
+                // The phrase match is case-sensitive.
+                textBoxAddress.Text = a.Contains("Welcome to Harbourview") ? "true" : "false";
+                richTextBox1.Text = a;
+                using BranoNex.FormTextEdit fte = new BranoNex.FormTextEdit(a);
+                fte.ShowDialog();
+            }
+            catch (Exception ex) when (ex is HttpRequestException || ex is TaskCanceledException)
+            {
+                // A failed or timed-out request is told, not left to end the program.
+                MessageBox.Show(ex.Message);
+            }
         }
 
         private async Task<HttpResponseMessage> getasync(string address)
         {
             var url = address;
-            var client = new HttpClient();
+            using var client = new HttpClient();
             var checkingResponse = await client.GetAsync(url);
             client.Dispose();
 

@@ -31,7 +31,7 @@ namespace registration
 
             try
             {
-                var con = new MySql.Data.MySqlClient.MySqlConnection(mqConString);
+                using var con = new MySql.Data.MySqlClient.MySqlConnection(mqConString);
 
                 con.Open();
                 var dt = new DataSet();
@@ -86,7 +86,7 @@ namespace registration
 
             try
             {
-                var con = new MySql.Data.MySqlClient.MySqlConnection(mqConString);
+                using var con = new MySql.Data.MySqlClient.MySqlConnection(mqConString);
                 con.Open();
                 var dt = new DataSet();
                 // lastid is a long produced by the code, not caller text, so building the query by
@@ -132,7 +132,7 @@ namespace registration
 
             try
             {
-                var con = new MySql.Data.MySqlClient.MySqlConnection(mqConString);
+                using var con = new MySql.Data.MySqlClient.MySqlConnection(mqConString);
                 con.Open();
                 var dt = new DataSet();
                 var da = new MySql.Data.MySqlClient.MySqlDataAdapter("Select max(ID) as maxid from RegistrationNumber", con);
@@ -160,6 +160,11 @@ namespace registration
             }
             catch ( Exception ex )
             {
+                Messaging.HandleErrorMessage.writeDataToLogFileAndShowMessage(
+                                                                                "Database error",
+                                                                                "Connection or conversion problem.  " ,
+                                                                                MethodBase.GetCurrentMethod().Name.ToString(),
+                                                                                ex.Message);
                 return -1;
             }
 
@@ -193,7 +198,7 @@ namespace registration
 
             try
             {
-                var con = new MySql.Data.MySqlClient.MySqlConnection(mqConString);
+                using var con = new MySql.Data.MySqlClient.MySqlConnection(mqConString);
                 con.Open();
                 var dt = new DataSet();
                 var da = new MySql.Data.MySqlClient.MySqlDataAdapter("Select * from RegistrationNumber where RegoNumber = '" + rego + "'", con);
@@ -233,7 +238,7 @@ namespace registration
 
             try
             {
-                var con = new MySql.Data.MySqlClient.MySqlConnection(mqConString);
+                using var con = new MySql.Data.MySqlClient.MySqlConnection(mqConString);
                 con.Open();
                 var dt = new DataSet();
                 var da = new MySql.Data.MySqlClient.MySqlDataAdapter("Select * from RegistrationNumber where RegoNumber = @RegoNumber and ProgramName = @ProgramName ", con);
@@ -267,7 +272,7 @@ namespace registration
 
             try
             {
-                var con = new MySql.Data.MySqlClient.MySqlConnection(mqConString);
+                using var con = new MySql.Data.MySqlClient.MySqlConnection(mqConString);
                 con.Open();
                 var dt = new DataSet();
                 var da = new MySql.Data.MySqlClient.MySqlDataAdapter("Select * from RegistrationNumber where ProgramName = @ProgramName ", con);
@@ -339,7 +344,7 @@ namespace registration
 
             try
             {
-                var con = new MySql.Data.MySqlClient.MySqlConnection(mqConString);
+                using var con = new MySql.Data.MySqlClient.MySqlConnection(mqConString);
                 con.Open();
                 var dt = new DataSet();
                 var da = new MySql.Data.MySqlClient.MySqlDataAdapter("Select * from RegistrationNumber where RegoNumber = @RegoNumber and ProgramName = @ProgramName ", con);
