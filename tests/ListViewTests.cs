@@ -156,6 +156,10 @@ public class ListViewTests
                 states += box.QChecked + " ";
             }
             Assert.Equal("MixedChecked UnChecked MixedUnChecked Checked ", states);
+            // The space bar clicks the base box, which leaves Checked with the state.
+            Ui.Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Space));
+            Ui.Raise(box, "OnKeyUp", new KeyEventArgs(Keys.Space));
+            Assert.True(box.Checked);
         }
     }
 
@@ -171,9 +175,12 @@ public class ListViewTests
                 states += box.checkedState + " ";
             }
             Assert.Equal("UnChecked Checked Undetermined UnChecked ", states);
+            // A click outside the embedded box, which the base box also gets, changes nothing.
             box.EmbeddedControl = true;
+            Ui.Raise(box, "OnClick", EventArgs.Empty);
             Ui.Raise(box, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
             Assert.Equal(TriStateCheckBox.CheckedStateMode.UnChecked, box.checkedState);
+            Assert.False(box.Checked);
         }
     }
 
@@ -192,6 +199,22 @@ public class ListViewTests
             PastDoubleClickTime();
             Assert.True(box.Checked);
             Assert.Equal(1, doubles);
+        }
+    }
+
+    [Fact]
+    public void CheckBoxesKeepAStateSetBeforeTheyAreShown()
+    {
+        using (Form form = new Form())
+        {
+            QuadStateCheckBox quad = new QuadStateCheckBox { QChecked = QuadStateCheckBox.CheckedState.MixedChecked };
+            TriStateCheckBox tri = new TriStateCheckBox { checkedState = TriStateCheckBox.CheckedStateMode.Checked };
+            GallavoCheckBox gallavo = new GallavoCheckBox { Checked = true };
+            form.Controls.AddRange(new Control[] { quad, tri, gallavo });
+            form.Show();
+            Assert.Equal(QuadStateCheckBox.CheckedState.MixedChecked, quad.QChecked);
+            Assert.Equal(TriStateCheckBox.CheckedStateMode.Checked, tri.checkedState);
+            Assert.True(gallavo.Checked);
         }
     }
 

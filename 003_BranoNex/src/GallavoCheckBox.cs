@@ -30,7 +30,7 @@ namespace BranoNex
             for (int i = 0; i < 2; i++)
             {
                 Bitmap bitmap = new Bitmap(16, 16);
-                Graphics g = Graphics.FromImage(bitmap);
+                using Graphics g = Graphics.FromImage(bitmap);
                 switch (i)
                 {
                     case 0:
@@ -119,7 +119,8 @@ namespace BranoNex
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            e.Graphics.FillRectangle(new SolidBrush(BackColor), 0, 0, Width, Height);
+            using (SolidBrush brush = new SolidBrush(BackColor))
+                e.Graphics.FillRectangle(brush, 0, 0, Width, Height);
             if (EmbeddedControl)
             {
                 int xcenter = this.Width / 2;
@@ -135,10 +136,13 @@ namespace BranoNex
         }
         protected override void OnCreateControl()
         {
-            // Runs through the checkedState setter, so it raises CheckedChanged if the state was
-            // Checked before the handle was created.
-            Checked = false;
-            this.ImageIndex = 0;
+            // Starts as UnChecked, through the checkedState setter, unless a state was set before
+            // the handle was created.
+            if (this.ImageIndex < 0)
+            {
+                Checked = false;
+                this.ImageIndex = 0;
+            }
             this.TextImageRelation = TextImageRelation.ImageBeforeText;
             Appearance = Appearance.Button;
             FlatStyle = FlatStyle.Flat;

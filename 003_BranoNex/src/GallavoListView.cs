@@ -1020,7 +1020,7 @@ namespace BranoNex
             {
                 // ebo.row is a TlvItems index and ebo.column is a real column, so both are mapped
                 // to display coordinates before the compare.
-                if (Roword[ebo.row] == focussedSubitem.row && Colord[ebo.column] == focussedSubitem.column)
+                if (Roword[ebo.row] == focussedSubitem.row && ReverseColord[ebo.column] == focussedSubitem.column)
                 {
                     // Focus is moved only after a key event or an arrow-key flag was set. A plain
                     // tick leaves focus where the user clicked.
@@ -1182,30 +1182,29 @@ namespace BranoNex
                             // column 0 is worked out separately.
                             if (colix == 0) bounds = this.GetSubItemBoundsColumnZero(e.Item);
                             else bounds = e.SubItem.Bounds;
+                            using SolidBrush forebrush = new SolidBrush(e.SubItem.ForeColor);
                             if (focussedSubitem.row == rowix && colix < Colord.Length && focussedSubitem.column == colixdisplayorder)
                             {
                                 if (!focussedSubitem.focussed)
                                 {
-                                    // A new SolidBrush is created for each fill and each text draw
-                                    // on every paint.
-                                    e.Graphics.FillRectangle(new SolidBrush(Color.LightGray), bounds);
-                                    e.Graphics.DrawString(e.SubItem.Text, this.Font, new SolidBrush(e.SubItem.ForeColor), bounds);
+                                    e.Graphics.FillRectangle(Brushes.LightGray, bounds);
+                                    e.Graphics.DrawString(e.SubItem.Text, this.Font, forebrush, bounds);
                                 }
                                 else
                                 {
-                                    e.Graphics.FillRectangle(new SolidBrush(System.Drawing.Color.LightBlue), bounds);
-                                    e.Graphics.DrawString(e.SubItem.Text, this.Font, new SolidBrush(e.SubItem.ForeColor), bounds);
+                                    e.Graphics.FillRectangle(Brushes.LightBlue, bounds);
+                                    e.Graphics.DrawString(e.SubItem.Text, this.Font, forebrush, bounds);
                                 }
                             }
                             else if (focussedSubitem.row == rowix && focussedSubitem.selected)
                             {
-                                e.Graphics.FillRectangle(new SolidBrush(System.Drawing.SystemColors.Highlight), bounds);
-                                e.Graphics.DrawString(e.SubItem.Text, this.Font, new SolidBrush(e.SubItem.ForeColor), bounds);
+                                e.Graphics.FillRectangle(SystemBrushes.Highlight, bounds);
+                                e.Graphics.DrawString(e.SubItem.Text, this.Font, forebrush, bounds);
                             }
                             else
                             {
-                                e.Graphics.FillRectangle(new SolidBrush(System.Drawing.Color.LightBlue), bounds);
-                                e.Graphics.DrawString(e.SubItem.Text, this.Font, new SolidBrush(e.SubItem.ForeColor), bounds);
+                                e.Graphics.FillRectangle(Brushes.LightBlue, bounds);
+                                e.Graphics.DrawString(e.SubItem.Text, this.Font, forebrush, bounds);
                             }
 
                         }
@@ -1294,28 +1293,29 @@ namespace BranoNex
                             Rectangle bounds;
                             if (colix == 0) bounds = this.GetSubItemBoundsColumnZero(e.Item);
                             else bounds = e.SubItem.Bounds;
+                            using SolidBrush forebrush = new SolidBrush(e.SubItem.ForeColor);
                             if (focussedSubitem.row == rowix && colix < Colord.Length && focussedSubitem.column == colixdisplayorder)
                             {
                                 if (!focussedSubitem.focussed)
                                 {
-                                    e.Graphics.FillRectangle(new SolidBrush(Color.LightGray), bounds);
-                                    e.Graphics.DrawString(e.SubItem.Text, this.Font, new SolidBrush(e.SubItem.ForeColor), bounds);
+                                    e.Graphics.FillRectangle(Brushes.LightGray, bounds);
+                                    e.Graphics.DrawString(e.SubItem.Text, this.Font, forebrush, bounds);
                                 }
                                 else
                                 {
-                                    e.Graphics.FillRectangle(new SolidBrush(System.Drawing.Color.LightBlue), bounds);
-                                    e.Graphics.DrawString(e.SubItem.Text, this.Font, new SolidBrush(e.SubItem.ForeColor), bounds);
+                                    e.Graphics.FillRectangle(Brushes.LightBlue, bounds);
+                                    e.Graphics.DrawString(e.SubItem.Text, this.Font, forebrush, bounds);
                                 }
                             }
                             else if (focussedSubitem.row == rowix && focussedSubitem.selected)
                             {
-                                e.Graphics.FillRectangle(new SolidBrush(System.Drawing.SystemColors.Highlight), bounds);
-                                e.Graphics.DrawString(e.SubItem.Text, this.Font, new SolidBrush(e.SubItem.ForeColor), bounds);
+                                e.Graphics.FillRectangle(SystemBrushes.Highlight, bounds);
+                                e.Graphics.DrawString(e.SubItem.Text, this.Font, forebrush, bounds);
                             }
                             else
                             {
-                                e.Graphics.FillRectangle(new SolidBrush(System.Drawing.Color.LightBlue), bounds);
-                                e.Graphics.DrawString(e.SubItem.Text, this.Font, new SolidBrush(e.SubItem.ForeColor), bounds);
+                                e.Graphics.FillRectangle(Brushes.LightBlue, bounds);
+                                e.Graphics.DrawString(e.SubItem.Text, this.Font, forebrush, bounds);
                             }
 
                         }
@@ -1341,7 +1341,7 @@ namespace BranoNex
             if (Item == null) return bounds;
             Rectangle r = Item.GetBounds(ItemBoundsPortion.Entire);
             int left = r.Left;
-            ColumnHeader col0 = Columns[Colord[0]];
+            ColumnHeader col0 = Columns[0];
             ColumnHeader new0;
             for (int i = 0; i < Colord.Length; i++)
             {
@@ -1709,10 +1709,10 @@ namespace BranoNex
                     }
                     foreach (EmbeddedObject ec in embeddedobjects)
                     {
-                        // rowOrder and columnOrder map the control's data coordinates to display
-                        // ones. rowOrder comes from GetRowOrder and may be null if items are out
-                        // of step.
-                        if (rowOrder[ec.row] == focussedSubitem.row && columnOrder[ec.column] == focussedSubitem.column)
+                        // rowOrder maps the control's row to its display row, and columnOrder the
+                        // cursor's display column to its real one. rowOrder comes from GetRowOrder
+                        // and may be null if items are out of step.
+                        if (rowOrder[ec.row] == focussedSubitem.row && ec.column == columnOrder[focussedSubitem.column])
                         {
                             ec.control.Focus();
                             ec.control.Invalidate();

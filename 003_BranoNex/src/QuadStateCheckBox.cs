@@ -34,7 +34,7 @@ namespace BranoNex
             for (int i = 0; i < 4; i++)
             {
                 Bitmap bitmap = new Bitmap(16, 16);
-                Graphics g = Graphics.FromImage(bitmap);
+                using Graphics g = Graphics.FromImage(bitmap);
                 switch (i)
                 {
                     case 0:
@@ -46,7 +46,7 @@ namespace BranoNex
                     case 2:
                         // MixedUnChecked has no system glyph here, so it is drawn by hand as a red
                         // outline with a filled red square.
-                        g.DrawRectangle(new Pen(Brushes.Red), 0, 1, 13, 13);
+                        g.DrawRectangle(Pens.Red, 0, 1, 13, 13);
                         g.FillRectangle(Brushes.Red, 3, 4, 8, 8);
                         break;
                     case 3:
@@ -55,6 +55,9 @@ namespace BranoNex
                 }
                 ImageList.Images.Add(bitmap);
             }
+            // Checked follows the state alone, so the base click (the space bar, or a click
+            // outside the embedded box) does not toggle it.
+            AutoCheck = false;
         }
 
         public QuadStateCheckBox.CheckedState QChecked
@@ -101,10 +104,12 @@ namespace BranoNex
         }
         protected override void OnCreateControl()
         {
-            // Resets any state set before the handle was created, so the control always starts as
-            // UnChecked.
-            Checked = false;
-            this.ImageIndex = 0;
+            // Starts as UnChecked unless a state was set before the handle was created.
+            if (this.ImageIndex < 0)
+            {
+                Checked = false;
+                this.ImageIndex = 0;
+            }
             this.TextImageRelation = TextImageRelation.ImageBeforeText;
             // Button appearance with a flat, borderless style and Control-coloured backgrounds
             // lets the state image stand in for the native glyph.
@@ -170,7 +175,8 @@ namespace BranoNex
         {
             // Clears the whole client area first, because the embedded path draws only the 16x16
             // image.
-            e.Graphics.FillRectangle(new SolidBrush(BackColor), 0, 0, Width, Height);
+            using (SolidBrush brush = new SolidBrush(BackColor))
+                e.Graphics.FillRectangle(brush, 0, 0, Width, Height);
             if (EmbeddedControl)
             {
                 int xcenter = this.Width / 2;

@@ -51,7 +51,7 @@ namespace BranoNex
             for (int i = 0; i < 5; i++)
             {
                 Bitmap bitmap = new Bitmap(16, 16);
-                Graphics g = Graphics.FromImage(bitmap);
+                using Graphics g = Graphics.FromImage(bitmap);
                 switch (i)
                 {
                     case 0:
@@ -63,11 +63,11 @@ namespace BranoNex
                     case 2:
                         // The two mixed states are hand-drawn, plum for MixedUnChecked and aqua
                         // for MixedChecked, so that they look different.
-                        g.DrawRectangle(new Pen(Brushes.Plum), 0, 1, 13, 13);
+                        g.DrawRectangle(Pens.Plum, 0, 1, 13, 13);
                         g.FillRectangle(Brushes.Plum, 3, 4, 8, 8);
                         break;
                     case 3:
-                        g.DrawRectangle(new Pen(Brushes.Aqua), 0, 1, 13, 13);
+                        g.DrawRectangle(Pens.Aqua, 0, 1, 13, 13);
                         g.FillRectangle(Brushes.Aqua, 3, 4, 8, 8);
                         break;
                     case 4:
@@ -78,6 +78,9 @@ namespace BranoNex
             }
             // Sets the base ThreeState, because the property of the same name above hides it.
             base.ThreeState = true;
+            // Checked follows the state alone, so the base click (the space bar, or a click
+            // outside the embedded box) does not step it.
+            AutoCheck = false;
         }
 
         private ThirdStateMode thirdState = ThirdStateMode.Undetermined;
@@ -130,7 +133,8 @@ namespace BranoNex
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            e.Graphics.FillRectangle(new SolidBrush(BackColor), 0, 0, Width, Height);
+            using (SolidBrush brush = new SolidBrush(BackColor))
+                e.Graphics.FillRectangle(brush, 0, 0, Width, Height);
             if (EmbeddedControl)
             {
                 int xcenter = this.Width / 2;
@@ -184,9 +188,12 @@ namespace BranoNex
         }
         protected override void OnCreateControl()
         {
-            // Resets to UnChecked when the handle is created, overwriting any state set earlier.
-            Checked = false;
-            this.ImageIndex = 0;
+            // Starts as UnChecked unless a state was set before the handle was created.
+            if (this.ImageIndex < 0)
+            {
+                Checked = false;
+                this.ImageIndex = 0;
+            }
             this.TextImageRelation = TextImageRelation.ImageBeforeText;
             Appearance = Appearance.Button;
             FlatStyle = FlatStyle.Flat;
