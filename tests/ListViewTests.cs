@@ -16,6 +16,12 @@ public class ListViewTests
 {
     static readonly MouseEventArgs press = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
 
+    /// <summary>
+    /// Mono never ticks a timer started on a thread that has no message queue yet, as the test's
+    /// thread may not when another thread showed the first window.
+    /// </summary>
+    public ListViewTests() => Application.DoEvents();
+
     static void Wait(int milliseconds)
     {
         Stopwatch sw = Stopwatch.StartNew();
