@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace BranoNex
 {
-  public class Flag : flag
+  public class Flag : IFlag
   {
     /*
       This class facilitates the use of a flag to control event handling routines.

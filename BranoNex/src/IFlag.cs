@@ -6,7 +6,7 @@ namespace BranoNex
 	/// <summary>
 	/// Stop signal shared with threads, keyed by the string passed in mb.
 	/// </summary>
-	public interface flag
+	public interface IFlag
 	{
 		void SetFlag(string mb);
 		void ClearFlag(string mb);
