@@ -200,15 +200,15 @@ namespace TestingCode
             gallavoListView1.TlvItems.Add(new TLVItem(ar2));
             gallavoListView1.TlvItems.Add(new TLVItem(ar2));
 
-            int iii = 0;
+            int rowcount = 0;
             foreach (TLVItem x in gallavoListView1.TlvItems)
             {
-                iii++;
+                rowcount++;
 
                 // The counter is incremented before the modulo, so the first row gets image 1, the
                 // fifth gets image 0, and so on. Results always fall in 0..4, matching the five
                 // images added to the image list.
-                x.SubItems[4].ImageIndex = iii % 5;
+                x.SubItems[4].ImageIndex = rowcount % 5;
             }
 
             gallavoListView1.TlvItems[0].SubItems[1].Text = "-1";
@@ -224,7 +224,7 @@ namespace TestingCode
             // replaced by a button that opens the print dialog, and the item at index 7 by a
             // page-setup button. These indices depend on the stock dialog's toolbar layout.
             btn = new System.Windows.Forms.ToolStripButton();
-            btn.Image = (Image)icon.ToBitmap();
+            btn.Image = icon.ToBitmap();
             btn.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             // The replacement button prints through printDialog1, so the user can choose a printer
             // from within the preview.
@@ -239,7 +239,7 @@ namespace TestingCode
             // null.
             icon2 = IconExtractor.Extract("shell32.dll", 0, false);
             btn2 = new System.Windows.Forms.ToolStripButton();
-            btn2.Image = (Image)icon2.ToBitmap();
+            btn2.Image = icon2.ToBitmap();
             btn2.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             btn2.Click += new System.EventHandler(this.printPreview_PageSetupClick);
             ((ToolStrip)ppdListView.Controls[1]).Items.RemoveAt(7);
@@ -299,40 +299,33 @@ namespace TestingCode
         {
             if (e.subItemIndex == 1)
             {
-                IGallavoCustomControl a = new NumericUpDownEmbeddedControl();
-                return a;
+                return new NumericUpDownEmbeddedControl();
             }
             if (e.subItemIndex == 2)
             {
-                IGallavoCustomControl a = new TextBoxEmbeddedControl();
-                return a;
+                return new TextBoxEmbeddedControl();
             }
             if (e.subItemIndex == 3)
             {
-                IGallavoCustomControl a = new CheckBoxEmbeddedControl();
-                return a;
+                return new CheckBoxEmbeddedControl();
             }
             if (e.subItemIndex == 5)
             {
-                IGallavoCustomControl a = new TextCellEditorEmbeddedControl();
-                return a;
+                return new TextCellEditorEmbeddedControl();
             }
             if (e.subItemIndex == 6)
             {
                 GallavoCheckBoxEmbeddedControl tcbec = new GallavoCheckBoxEmbeddedControl();
                 tcbec.EmbeddedControl = true;
-                IGallavoCustomControl a = tcbec;
-                return a;
+                return tcbec;
             }
             if (e.subItemIndex == 7)
             {
-                IGallavoCustomControl a = new DateTimePickerClickEmbeddedControl();
-                return a;
+                return new DateTimePickerClickEmbeddedControl();
             }
             if (e.subItemIndex == 8)
             {
-                IGallavoCustomControl a = new CheckBoxClickEmbeddedControl();
-                return a;
+                return new CheckBoxClickEmbeddedControl();
             }
             if (e.subItemIndex == 9)
             {
@@ -360,10 +353,7 @@ namespace TestingCode
 
             if (e.subItemIndex == 12)
             {
-                IGallavoCustomControl a = new NumericUpDownEmbeddedControl();
-                // The cast back to NumericUpDownEmbeddedControl is needed to reach
-                // ConditionalAcceptance, which is not on IGallavoCustomControl.
-                NumericUpDownEmbeddedControl c = a as NumericUpDownEmbeddedControl;
+                NumericUpDownEmbeddedControl c = new NumericUpDownEmbeddedControl();
                 c.ConditionalAcceptance = true;
                 return c;
             }
@@ -424,7 +414,6 @@ namespace TestingCode
         }
         private void buttonPreview_Click(object sender, EventArgs e)
         {
-            Form preview = ppdListView;
             // Zoom is reset to 100% each time the preview opens.
             ppdListView.PrintPreviewControl.Zoom = 1.0;
             ppdListView.ShowDialog();
@@ -530,7 +519,7 @@ namespace TestingCode
             if (graph.VisibleClipBounds.X < 0)
             {
                 // Printing
-                pageArea = (RectangleF)e.MarginBounds;
+                pageArea = e.MarginBounds;
                 pageArea = new RectangleF(pageArea.X / m_fDpi * 100, pageArea.Y / m_fDpi * 100,
                     pageArea.Width / m_fDpi * 100, pageArea.Height / m_fDpi * 100);
             }

@@ -54,7 +54,7 @@ namespace TestingCode
 
 
             this.treeViewDirSelection.Nodes.Clear();
-            List<TreeItem> lint = new List<TreeItem>();
+            List<TreeItem> treeitems = new List<TreeItem>();
             List<string> diritems = new List<string>();
 
             // Segment count of the root path, less a closing separator. For root C:\Data it is 2,
@@ -73,12 +73,12 @@ namespace TestingCode
 
             foreach (string dirstr in diritems)
             {
-                lint.Add(new TreeItem(dirstr, Path.GetFullPath(dirstr).Split(Path.DirectorySeparatorChar).Length - subfolder - 1));
+                treeitems.Add(new TreeItem(dirstr, Path.GetFullPath(dirstr).Split(Path.DirectorySeparatorChar).Length - subfolder - 1));
 
             }
 
 
-            PopulateTreeSE(treeViewDirSelection, lint);
+            PopulateTreeSE(treeViewDirSelection, treeitems);
 
         }
 
@@ -95,24 +95,24 @@ namespace TestingCode
 
             int idcount = 0;
 
-            List<TreeNode> lintn = new List<TreeNode>();
+            List<TreeNode> lastnodes = new List<TreeNode>();
 
             foreach(TreeItem item in items)
             {
                 if (item.Level == 0)
                 {
                     TreeNode tn = tree.Nodes["Root"].Nodes.Add(idcount.ToString(), item.Name);
-                    storeLastNodeAtLevel(lintn, item.Level , tn);
+                    storeLastNodeAtLevel(lastnodes, item.Level , tn);
                     tn.Checked = false;
                 }
                 else if(item.Level > 0)
                 {
                     // An item with no recorded node one level up is skipped.
-                    TreeNode ptn = getLastNodeIdAtLevel(lintn, item.Level - 1);
+                    TreeNode ptn = getLastNodeAtLevel(lastnodes, item.Level - 1);
                     if (ptn == null)
                         continue;
                     TreeNode tn = ptn.Nodes.Add(idcount.ToString(), item.Name);
-                    storeLastNodeAtLevel(lintn, item.Level , tn);
+                    storeLastNodeAtLevel(lastnodes, item.Level , tn);
                     tn.Checked = false;
                 }
                 idcount = idcount + 1;
@@ -121,21 +121,21 @@ namespace TestingCode
         }
 
         /// <summary>
-        /// lint holds the latest node at each depth, indexed by level.
+        /// lastnodes holds the latest node at each depth, indexed by level.
         /// </summary>
-        private TreeNode getLastNodeIdAtLevel(List<TreeNode> lint, int level)
+        private TreeNode getLastNodeAtLevel(List<TreeNode> lastnodes, int level)
         {
-            if (level < lint.Count)
-                return lint[level];
+            if (level < lastnodes.Count)
+                return lastnodes[level];
             return null;
         }
 
-        private void storeLastNodeAtLevel(List<TreeNode> lint, int level , TreeNode node)
+        private void storeLastNodeAtLevel(List<TreeNode> lastnodes, int level , TreeNode node)
         {
-            // Grows by one slot at a time, so level may be at most lint.Count.
-            if (!(level < lint.Count))
-                lint.Add(null);
-            lint[level] = node;
+            // Grows by one slot at a time, so level may be at most lastnodes.Count.
+            if (!(level < lastnodes.Count))
+                lastnodes.Add(null);
+            lastnodes[level] = node;
         }
 
         private void treeViewDirSelection_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
@@ -146,12 +146,8 @@ namespace TestingCode
             if (Directory.Exists(e.Node.Text))
             {
                 DirectoryInfo dirinfo = new DirectoryInfo(e.Node.Text);
-                FileSystemInfo[] fsio;
 
-                FileSystemInfo[] fsi = dirinfo.GetFiles();
-                fsio = fsi;
-
-                checkedListBox1.Items.AddRange(fsio);
+                checkedListBox1.Items.AddRange(dirinfo.GetFiles());
 
                 if (treeViewDirSelection.SelectedNode != null)
                 {
@@ -190,8 +186,7 @@ namespace TestingCode
 
             // ItemCheck fires before the state changes, so NewValue is the coming state. The
             // folder is the one whose files are listed.
-            string dir = listeddir;
-            DirFile df = new DirFile(dir, ((FileInfo)checkedListBox1.Items[e.Index]).Name);
+            DirFile df = new DirFile(listeddir, ((FileInfo)checkedListBox1.Items[e.Index]).Name);
 
             if (e.NewValue == CheckState.Checked)
             {

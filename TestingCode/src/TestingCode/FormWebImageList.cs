@@ -121,10 +121,8 @@ namespace TestingCode
 
         private async Task<HttpResponseMessage> getasync(string address)
         {
-            var url = address;
             using var client = new HttpClient();
-            var checkingResponse = await client.GetAsync(url);
-            client.Dispose();
+            var checkingResponse = await client.GetAsync(address);
 
             return checkingResponse;
         }
