@@ -198,8 +198,7 @@ namespace BranoNex
                 getdoneonce = true;
             }
 
-            string text = subItem.Text;
-            Text = text;
+            Text = subItem.Text;
             DateTimePicker tz = (DateTimePicker)cc;
             // Text that will not parse as a date shows the picker's MinDate rather than failing.
             try
@@ -218,7 +217,7 @@ namespace BranoNex
             // Without a custom format the full date and time are written, for example 2020-03-05
             // 14:07:09, so a later read parses back to the same value.
             if (tz.CustomFormat is not null && tz.CustomFormat != "")
-                subItem.Text = Text = tz.Value.ToString(((DateTimePicker)cc).CustomFormat);
+                subItem.Text = Text = tz.Value.ToString(tz.CustomFormat);
             else
                 subItem.Text = Text = tz.Value.ToString("yyyy-MM-dd HH:mm:ss");
         }

@@ -121,8 +121,7 @@ namespace BranoNex
 
         public void getTLVText(ListViewItem.ListViewSubItem subItem)
         {
-            string text = subItem.Text;
-            Text = text;
+            Text = subItem.Text;
             CheckBox cbb = (CheckBox)cb;
             // Only the exact text "True" checks the box; this editor does not honour other
             // spellings.

@@ -82,16 +82,14 @@ namespace BranoNex
             // The handlers are copied from Accept and GallavoMouseDown as they stand on the first
             // call, and getdoneonce stops them being copied again; a handler attached to this
             // control after that first call never reaches the drop-down.
-            if (!getdoneonce && cc as DescendantComboBox is DescendantComboBox cc1)
+            if (!getdoneonce && cc is DescendantComboBox cc1)
             {
                 cc1.Accept += Accept;
                 cc1.GallavoMouseDown += GallavoMouseDown;
                 getdoneonce = true;
             }
 
-            string text = subItem.Text;
-
-            Text = text;
+            Text = subItem.Text;
 
             // The cast holds because cc is only ever set to a DescendantComboBox in the
             // constructor.
@@ -136,7 +134,7 @@ namespace BranoNex
             if (e.KeyCode == Keys.Return)
             {
                 string json = "";
-                if (cc as ComboBox is ComboBox ccc)
+                if (cc is ComboBox ccc)
                 {
                     // The chosen row goes out as JSON, for example "{ \"ComboIndex\": 2 }". With
                     // nothing chosen SelectedIndex is -1, which gives "{ \"ComboIndex\": -1 }".

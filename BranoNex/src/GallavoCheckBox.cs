@@ -47,7 +47,7 @@ namespace BranoNex
             base.ThreeState = false;
             base.KeyPress += GallaVoKeyPress;
             click.DoubleClick += ClickDoubleClick;
-            click.MouseClick += ClickMouseDown;
+            click.MouseClick += ClickMouseClick;
 
             // Turning off the standard click handling leaves the Click helper as the only source
             // of click and double-click handling.
@@ -174,7 +174,7 @@ namespace BranoNex
             click.MousePress(this, e);
         }
 
-        private void ClickMouseDown(object sender, MouseEventArgs e)
+        private void ClickMouseClick(object sender, MouseEventArgs e)
         {
             int xcenter = this.Width / 2;
             int xwork = xcenter > 10 ? xcenter - 10 : 0;

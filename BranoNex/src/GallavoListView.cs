@@ -428,12 +428,12 @@ namespace BranoNex
         /// </summary>
         public int HScrollPos
         {
-            get { return GetScrollPos(this.Handle, (int)0); }
+            get { return GetScrollPos(this.Handle, 0); }
         }
 
         public int VScrollPos
         {
-            get { return GetScrollPos(this.Handle, (int)1); }
+            get { return GetScrollPos(this.Handle, 1); }
         }
 
         public enum scrollvmode
@@ -775,8 +775,7 @@ namespace BranoNex
             foreach (EmbeddedObject ec in embeddedobjects)
             {
                 if (ec.column >= this.Colord.Length) return null;
-                int ecColOriginalIndex = ec.column;
-                if (ec.item == item && ecColOriginalIndex == column) return ec;
+                if (ec.item == item && ec.column == column) return ec;
             }
             return null;
         }
@@ -867,8 +866,7 @@ namespace BranoNex
                 // Returns an empty string when no cell has the cursor. Otherwise the display
                 // position is turned into a real column through Colord.
                 if (focussedSubitem.row < 0 || focussedSubitem.column < 0) return "";
-                string targettext = Items[focussedSubitem.row].SubItems[Colord[focussedSubitem.column]].Text;
-                return targettext;
+                return Items[focussedSubitem.row].SubItems[Colord[focussedSubitem.column]].Text;
             }
         }
 
@@ -1077,10 +1075,8 @@ namespace BranoNex
         /// </summary>
         private void gallavoListView_DrawSubItem(object sender, DrawListViewSubItemEventArgs e)
         {
-            Control con;
             Control control = sender as Control;
-            if (control != null) con = control;
-            else return;
+            if (control == null) return;
 
             if (e == null || e.Item == null || this.Colord == null || ReverseColord == null) return;
             int rowix = e.Item.Index;
@@ -1450,10 +1446,8 @@ namespace BranoNex
         }
         protected void d_OnBefore(object sender, EventArgs e)
         {
-            Control control;
-            Control con = sender as Control;
-            if (con != null) control = con;
-            else return;
+            Control control = sender as Control;
+            if (control == null) return;
             EmbeddedObject eo = null;
             foreach (EmbeddedObject eosearch in embeddedobjects)
             {
@@ -1482,10 +1476,8 @@ namespace BranoNex
         }
         public void d_OnDoubleClick(object sender, MouseEventArgs e)
         {
-            Control control;
-            Control con = sender as Control;
-            if (con != null) control = con;
-            else return;
+            Control control = sender as Control;
+            if (control == null) return;
             EmbeddedObject eo = null;
             foreach (EmbeddedObject eosearch in embeddedobjects)
             {
@@ -1544,10 +1536,8 @@ namespace BranoNex
         /// </summary>
         protected void d_OnTLVKeyDown(object sender, KeyEventArgs e)
         {
-            Control control;
-            Control con = sender as Control;
-            if (con != null) control = con;
-            else return;
+            Control control = sender as Control;
+            if (control == null) return;
             if (e.KeyCode == Keys.ShiftKey || e.KeyCode == Keys.ControlKey || e.KeyCode == Keys.Alt) return;
             if ((e.KeyData & Keys.Shift) == Keys.Shift)
             {
@@ -1773,10 +1763,8 @@ namespace BranoNex
         }
         protected void SendActionedEvent(object sender)
         {
-            Control control;
-            Control con = sender as Control;
-            if (con != null) control = con;
-            else return;
+            Control control = sender as Control;
+            if (control == null) return;
             if (!isOrderNonNull()) return;
             if (!DoCellCoordinatesExist()) return;
             // The cursor's display coordinates are mapped to data coordinates for the handler.
@@ -1797,10 +1785,8 @@ namespace BranoNex
         /// </summary>
         public void d_OnGallavoKeyDown(object sender, KeyEventArgs e)
         {
-            Control control;
-            Control con = sender as Control;
-            if (con != null) control = con;
-            else return;
+            Control control = sender as Control;
+            if (control == null) return;
             if (e.KeyCode == Keys.ShiftKey || e.KeyCode == Keys.ControlKey || e.KeyCode == Keys.Alt) return;
             if ((e.KeyData & Keys.Shift) == Keys.Shift)
             {
@@ -1999,10 +1985,8 @@ namespace BranoNex
         /// </summary>
         protected void d_OnAccept(object sender, EventArgs e, string json = "")
         {
-            Control control;
-            Control con = sender as Control;
-            if (con != null) control = con;
-            else return;
+            Control control = sender as Control;
+            if (control == null) return;
             EmbeddedObject eo = null;
             foreach (EmbeddedObject eosearch in embeddedobjects)
             {
@@ -2057,10 +2041,8 @@ namespace BranoNex
         /// </summary>
         public void d_OnCancel(object sender, EventArgs e, clearIncompleteEditSignal clear = clearIncompleteEditSignal.notActivated)
         {
-            Control control;
-            Control con = sender as Control;
-            if (con != null) control = con;
-            else return;
+            Control control = sender as Control;
+            if (control == null) return;
             // Set for the length of the reload so that d_OnAccept ignores anything the control
             // raises during it.
             this.cancelling = true;
@@ -2120,10 +2102,8 @@ namespace BranoNex
         /// </summary>
         private void cc_lostfocus(object sender, EventArgs e)
         {
-            Control control;
-            Control con = sender as Control;
-            if (con != null) control = con;
-            else return;
+            Control control = sender as Control;
+            if (control == null) return;
             EmbeddedObject eo = null;
             foreach (EmbeddedObject eosearch in embeddedobjects)
             {
@@ -2137,10 +2117,8 @@ namespace BranoNex
         }
         private void revertclickcontrol(object sender, EventArgs e)
         {
-            Control control;
-            Control con = sender as Control;
-            if (con != null) control = con;
-            else return;
+            Control control = sender as Control;
+            if (control == null) return;
             EmbeddedObject eo = null;
             foreach (EmbeddedObject eosearch in embeddedobjects)
             {
@@ -2164,10 +2142,8 @@ namespace BranoNex
         /// </summary>
         protected void listView_MouseDown(object sender, MouseEventArgs e)
         {
-            Control control;
-            Control con = sender as Control;
-            if (con != null) control = con;
-            else return;
+            Control control = sender as Control;
+            if (control == null) return;
             checkAndRevertGallavoControl(null, lastcontrol);
             lastcontrol = control;
             Mea = e;
@@ -2268,10 +2244,8 @@ namespace BranoNex
         /// </summary>
         protected void d_OnGallavoMouseDown(object sender, MouseEventArgs e, bool setFocussedCoords = false)
         {
-            Control control;
-            Control con = sender as Control;
-            if (con != null) control = con;
-            else return;
+            Control control = sender as Control;
+            if (control == null) return;
             Mea = e;
             int itemindex = -1;
             int subitemindex = -1;
@@ -2350,10 +2324,8 @@ namespace BranoNex
         /// </summary>
         public void pictureBoxObject_Click(object sender, EventArgs e)
         {
-            Control con;
             Control control = sender as Control;
-            if (control != null) con = control;
-            else return;
+            if (control == null) return;
             if (!(sender is PictureBox)) return;
             if (!isOrderNonNull()) return;
             int itemindex = -1;
@@ -2436,10 +2408,8 @@ namespace BranoNex
         /// </summary>
         protected void embeddedObject_Click(object sender, EventArgs e)
         {
-            Control control;
-            Control con = sender as Control;
-            if (con != null) control = con;
-            else return;
+            Control control = sender as Control;
+            if (control == null) return;
             if (!isOrderNonNull()) return;
             checkAndRevertGallavoControl(control, eolastcontrol);
             // On the first click both history fields start as this control, so the revert check
@@ -2473,10 +2443,8 @@ namespace BranoNex
         /// <param name="e"></param>
         protected void embeddedObject_helper(object sender, EventArgs e)
         {
-            Control control;
-            Control con = sender as Control;
-            if (con != null) control = con;
-            else return;
+            Control control = sender as Control;
+            if (control == null) return;
             if (!isOrderNonNull()) return;
             focussedSubitem.focussed = true;
             this.Invalidate();
@@ -2619,8 +2587,7 @@ namespace BranoNex
             // seconds, which is 12:00:00.
             DateTime compileDate = new DateTime(2000, 1, 1).Add(new TimeSpan(TimeSpan.TicksPerDay * myVersion.Build + // days since 1 January 2000
                                                    TimeSpan.TicksPerSecond * 2 * myVersion.Revision));
-            string result = "Version " + compileDate.ToString("yyyy-MM-dd HH:mm:ss") + " " + revisionNumber;
-            return result;
+            return "Version " + compileDate.ToString("yyyy-MM-dd HH:mm:ss") + " " + revisionNumber;
         }
         /// <summary>
         /// Follows the ActiveControl chain down through nested containers to the innermost active

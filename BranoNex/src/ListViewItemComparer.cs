@@ -67,18 +67,15 @@ namespace BranoNex
 
             if (xx == null && yy == null)
             {
-                returnVal = 0;
-                return returnVal;
+                return 0;
             }
             else if (xx == null)
             {
-                returnVal = -1;
-                return returnVal;
+                return -1;
             }
             else if (yy == null)
             {
-                returnVal = 1;
-                return returnVal;
+                return 1;
             }
 
             // Compare the two items

@@ -48,7 +48,7 @@ namespace BranoNex
             }
             catch
             {
-                Value = (decimal)0;
+                Value = 0;
             }
         }
         public void setTLVText(ListViewItem.ListViewSubItem subItem)

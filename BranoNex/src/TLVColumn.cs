@@ -13,7 +13,7 @@ namespace BranoNex
         List<TLVColumn> lcol = new List<TLVColumn>();
         private readonly GallavoListView Tlv;
 
-        public TLVColumns(GallavoListView tlv) : base((ListView)tlv) { Tlv = tlv; }
+        public TLVColumns(GallavoListView tlv) : base(tlv) { Tlv = tlv; }
 
         public void Clear()
         {

@@ -18,7 +18,7 @@ namespace BranoNex
 
         private readonly List<TLVItem> tlvitems;
 
-        public TLVItems(GallavoListView tlv, List<EmbeddedObject> _embeddedobjects, List<TLVItem> _tlvitems = null) : base((ListView)tlv)
+        public TLVItems(GallavoListView tlv, List<EmbeddedObject> _embeddedobjects, List<TLVItem> _tlvitems = null) : base(tlv)
         {
             Tlv = tlv;
             embeddedobjects = _embeddedobjects;
@@ -27,7 +27,7 @@ namespace BranoNex
                 tlvitems = new List<TLVItem>();
             }
             else
-                tlvitems = _tlvitems; ;
+                tlvitems = _tlvitems;
         }
 
         /// <summary>
@@ -473,7 +473,7 @@ namespace BranoNex
                         break;
                     }
                 }
-                if (control == null || !(control is CheckBox) || control == null) return false;
+                if (control == null || !(control is CheckBox)) return false;
                 return (LvSubItem.Text == "True") ? true : false;
             }
             set
@@ -488,7 +488,7 @@ namespace BranoNex
                         break;
                     }
                 }
-                if (control == null || !(control is CheckBox) || control == null)
+                if (control == null || !(control is CheckBox))
                 {
                     LvSubItem.Text = "";
                 }
@@ -516,7 +516,7 @@ namespace BranoNex
                         break;
                     }
                 }
-                if (control == null || !(control is NumericUpDown) || control == null) return 0;
+                if (control == null || !(control is NumericUpDown)) return 0;
                 try
                 {
                     return Convert.ToDecimal(LvSubItem.Text);
@@ -537,7 +537,7 @@ namespace BranoNex
                         break;
                     }
                 }
-                if (control == null || !(control is NumericUpDown) || control == null)
+                if (control == null || !(control is NumericUpDown))
                 {
                     LvSubItem.Text = "";
                 }
