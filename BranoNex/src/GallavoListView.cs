@@ -724,8 +724,7 @@ namespace BranoNex
                 left += width;
             }
             if (cindex == -1) return Rectangle.Empty;
-            Rectangle bounds = new Rectangle(left, r.Top, this.Columns[cindex].Width, r.Height);
-            return bounds;
+            return new Rectangle(left, r.Top, this.Columns[cindex].Width, r.Height);
         }
         #endregion
         #region Other Functions

@@ -75,8 +75,7 @@ namespace TorlaTor
 
             if (day_diff >= 0)
             {
-               Rectangle size = new Rectangle(0, 0, (int)day_diff, 10);
-                return size;
+                return new Rectangle(0, 0, (int)day_diff, 10);
             }
             return new Rectangle(0, 0, 0, 0);
         }

@@ -50,8 +50,7 @@ namespace TorlaTor
 
             SizeF textSize = drawing.MeasureString(text, font);
             // Rounding up makes the rectangle never smaller than the measured text.
-            Rectangle size = new Rectangle(0, 0, (int)Math.Ceiling(textSize.Width), (int)Math.Ceiling(textSize.Height));
-            return size;
+            return new Rectangle(0, 0, (int)Math.Ceiling(textSize.Width), (int)Math.Ceiling(textSize.Height));
         }
     }
 }

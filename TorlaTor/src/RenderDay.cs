@@ -476,7 +476,7 @@ namespace TorlaTor
                     else
                     {
                         TimeSpan ts = dbri.EndDate - dbri.EndDate.Date;
-                        double decodinghours = (double)ts.TotalMinutes / 60;
+                        double decodinghours = ts.TotalMinutes / 60;
                         int locationposition = point1.Y + (int)(hourheight * decodinghours);
 
                         if (locationposition > bottom)
@@ -494,7 +494,7 @@ namespace TorlaTor
                     point1.Y = rectEvent.Y + (hourheight * dbri.StartDate.Hour);
 
                     TimeSpan ts = dbri.EndDate - dbri.StartDate;
-                    double decodinghours = (double)ts.TotalMinutes / 60;
+                    double decodinghours = ts.TotalMinutes / 60;
                     int locationposition = point1.Y + (int)(hourheight * decodinghours);
 
                     // Lines are clamped at the bottom so that events running past midnight stay

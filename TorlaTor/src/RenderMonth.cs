@@ -276,7 +276,7 @@ namespace TorlaTor
                     else
                     {
                         TimeSpan ts = dbri.EndDate - dbri.StartDate;
-                        double hours = ((double)ts.TotalMinutes / 60);
+                        double hours = ts.TotalMinutes / 60;
                         point2.Y = Math.Min(point1.Y + (int)(fullday * hours), lowestpoint);
                     }
                     l = new Line(point1, point2);
@@ -299,7 +299,7 @@ namespace TorlaTor
                     // outside the cell.
                     point1.Y = boundsdevlatedbytextheight.Y + fullday * (dbri.StartDate.Hour-8);
                     TimeSpan ts = dbri.EndDate - dbri.StartDate;
-                    double hours = ((double)ts.TotalMinutes / 60);
+                    double hours = ts.TotalMinutes / 60;
                     int testpoint = point1.Y + (int)(fullday * hours);
                     if (testpoint > lowestpoint)
                         point2.Y = lowestpoint;

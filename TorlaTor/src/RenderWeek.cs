@@ -476,7 +476,7 @@ namespace TorlaTor
 
                 TimeSpan tsmins;
                 tsmins = dbri.EndDate - dbri.StartDate;
-                double hoursbetween = (double)tsmins.TotalMinutes / 60;
+                double hoursbetween = tsmins.TotalMinutes / 60;
                 int tempy2 = p1.Y + (int)(hourheight * hoursbetween);
                 // Events that run past the cell's height, for example into the next day, are cut
                 // off at its bottom.

@@ -46,7 +46,7 @@ namespace TorlaTor
 		/// DateTime.MinValue means no date is selected.
 		/// </summary>
 		DateTime calendardate = DateTime.MinValue;
-		private CountryCode countrycode = (CountryCode)170;
+		private CountryCode countrycode = CountryCode.NZ;
 		private int eventid = -1;
 		#endregion
 		#endregion
@@ -72,9 +72,9 @@ namespace TorlaTor
 #endif
 			v = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
 			ver = Assembly.GetExecutingAssembly().GetName().Version;
-			// Build counts days since 2000-01-01 and Revision counts 2-second steps (20000000
-			// ticks), so Build 100 and Revision 1800 give 2000-04-10 01:00:00.
-			vertime = new System.DateTime(2000, 1, 1).Add(new System.TimeSpan(864000000000 * ver.Build + 20000000L * ver.Revision));
+			// Build counts days since 2000-01-01 and Revision counts 2-second steps, so Build 100
+			// and Revision 1800 give 2000-04-10 01:00:00.
+			vertime = new System.DateTime(2000, 1, 1).Add(new System.TimeSpan(TimeSpan.TicksPerDay * ver.Build + TimeSpan.TicksPerSecond * 2 * ver.Revision));
 			this.versionstr = "Version " + vertime.ToString("yyyy-MM(MMM)-dd HH:mm:ss") + " " + v + this.compilermode;
 
 			// These render lists are reached through their type names, so they are shared by every
@@ -84,7 +84,6 @@ namespace TorlaTor
 			RenderMonth.calholidays.Clear();
 			RenderMonth.monthdaybounds.Clear();
 			RenderMonth.buttons.Clear();
-			RenderMonth.monthdaybounds.Clear();
 			CalendarMonthDay.ClearCalendarMonthDayList();
 
 			// Every CalendarView value must have an entry. OnPaint, changeview and CalendarDate
@@ -650,9 +649,8 @@ namespace TorlaTor
 			ver = Assembly.GetExecutingAssembly().GetName().Version;
 			// Same date arithmetic as the constructor, but without the month name and without the
 			// compiler mode suffix.
-			vertime = new System.DateTime(2000, 1, 1).Add(new System.TimeSpan(864000000000 * ver.Build + 20000000L * ver.Revision));
-			string Versiontime = "Version " + vertime.ToString("yyyy-MM-dd HH:mm:ss") + " " + v;
-			return Versiontime;
+			vertime = new System.DateTime(2000, 1, 1).Add(new System.TimeSpan(TimeSpan.TicksPerDay * ver.Build + TimeSpan.TicksPerSecond * 2 * ver.Revision));
+			return "Version " + vertime.ToString("yyyy-MM-dd HH:mm:ss") + " " + v;
 		}
 		/// <summary>
 		/// A form shown with ShowDialog is not disposed when it closes, so it is disposed here.
