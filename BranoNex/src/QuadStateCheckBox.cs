@@ -108,7 +108,7 @@ namespace BranoNex
             if (this.ImageIndex < 0)
             {
                 Checked = false;
-                this.ImageIndex = 0;
+                this.ImageIndex = (int)CheckedState.UnChecked;
             }
             this.TextImageRelation = TextImageRelation.ImageBeforeText;
             // Button appearance with a flat, borderless style and Control-coloured backgrounds

@@ -192,7 +192,7 @@ namespace BranoNex
             if (this.ImageIndex < 0)
             {
                 Checked = false;
-                this.ImageIndex = 0;
+                this.ImageIndex = (int)CheckedStateMode.UnChecked;
             }
             this.TextImageRelation = TextImageRelation.ImageBeforeText;
             Appearance = Appearance.Button;

@@ -189,15 +189,15 @@ namespace SyveTro
                 IgnoreClickAction++;
 
                 // A node that matches its parent shows an inherited state: a checked child under a
-                // checked parent gets 3. Roots always get an explicit state.
+                // checked parent gets MixedChecked. Roots always get an explicit state.
                 if ((node.Parent != null && node.Parent.Checked == node.Checked) && QuadStateStyleProperty == QuadStateStyles.QuadstateInherited)
                 {
-                    node.StateImageIndex = node.Checked ? 3 : 2;
+                    node.StateImageIndex = node.Checked ? (int) CheckedState.MixedChecked : (int) CheckedState.MixedUnChecked;
                 }
                 else
-                    node.StateImageIndex = node.Checked ? 1 : 0;
+                    node.StateImageIndex = node.Checked ? (int) CheckedState.Checked : (int) CheckedState.UnChecked;
 
-                int showmixed = QuadStateStyleProperty == QuadStateStyles.QuadstateInherited ? (node.Checked ? 3 : 2) : (node.Checked ? 1 : 0);
+                int showmixed = QuadStateStyleProperty == QuadStateStyles.QuadstateInherited ? (node.Checked ? (int) CheckedState.MixedChecked : (int) CheckedState.MixedUnChecked) : (node.Checked ? (int) CheckedState.Checked : (int) CheckedState.UnChecked);
                 // The guard is still raised here, so the children's own OnAfterCheck calls return
                 // early instead of recursing.
                 UpdateChildState(e.Node.Nodes, showmixed, e.Node.Checked);
