@@ -108,7 +108,7 @@ namespace BranoNex
             //Add Events.
             cc.KeyDown += new KeyEventHandler(CcKeyDown);
             cc.VisibleChanged += new EventHandler(CcVisibleChanged);
-            PreviewKeyDown += new PreviewKeyDownEventHandler(GallaVoKeyPreview);
+            PreviewKeyDown += new PreviewKeyDownEventHandler(GallavoKeyPreview);
 
             // The event field is still empty inside the constructor, so neither lookup of the grid
             // runs here.
@@ -252,7 +252,7 @@ namespace BranoNex
                 base.OnKeyDown(e);
         }
 
-        protected void GallaVoKeyPreview(object sender, PreviewKeyDownEventArgs e)
+        protected void GallavoKeyPreview(object sender, PreviewKeyDownEventArgs e)
         {
             if (e.KeyCode == Keys.Alt)
             {

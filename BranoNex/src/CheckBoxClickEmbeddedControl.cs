@@ -30,7 +30,7 @@ namespace BranoNex
                 tt.VisibleChanged += new EventHandler(CcVisibleChanged);
                 tt.DoubleClick += new MouseEventHandler(CcDoubleClick);
             }
-            PreviewKeyDown += new PreviewKeyDownEventHandler(GallaVoKeyPreview);
+            PreviewKeyDown += new PreviewKeyDownEventHandler(GallavoKeyPreview);
             MouseDown += new MouseEventHandler(ActionGallavoMouseDown);
             // The event field is empty during construction; InvalidateThis fetches the grid lazily
             // instead.
@@ -135,7 +135,7 @@ namespace BranoNex
             subItem.Text = Text = cbb.Checked ? "True" : "False";
         }
 
-        protected void GallaVoKeyPreview(object sender, PreviewKeyDownEventArgs e)
+        protected void GallavoKeyPreview(object sender, PreviewKeyDownEventArgs e)
         {
             if ((e.Modifiers & Keys.Shift) == Keys.Shift ||
                 (e.Modifiers & Keys.Control) == Keys.Control ||

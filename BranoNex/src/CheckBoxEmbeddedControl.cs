@@ -15,7 +15,7 @@ namespace BranoNex
         public CheckBoxEmbeddedControl()
         {
             CheckAlign = ContentAlignment.MiddleCenter;
-            PreviewKeyDown += new PreviewKeyDownEventHandler(GallaVoKeyPreview);
+            PreviewKeyDown += new PreviewKeyDownEventHandler(GallavoKeyPreview);
             MouseDown += new MouseEventHandler(ActionGallavoMouseDown);
             if (gallavoListView != null)
                 tronlistview = gallavoListView();
@@ -118,7 +118,7 @@ namespace BranoNex
         /// Tab and navigation keys are sent to the list in the preview stage, before the checkbox
         /// can use them for focus movement.
         /// </summary>
-        protected void GallaVoKeyPreview(object sender, PreviewKeyDownEventArgs e)
+        protected void GallavoKeyPreview(object sender, PreviewKeyDownEventArgs e)
         {
             if ((e.Modifiers & Keys.Control) == Keys.Control || (e.Modifiers & Keys.Alt) == Keys.Alt)
             { return; }

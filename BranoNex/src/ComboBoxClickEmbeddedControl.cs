@@ -51,7 +51,7 @@ namespace BranoNex
             // always hands back this same instance.
             cc = new DescendantComboBox();
 
-            this.PreviewKeyDown += new PreviewKeyDownEventHandler(this.GallaVoKeyPreview);
+            this.PreviewKeyDown += new PreviewKeyDownEventHandler(this.GallavoKeyPreview);
 
             this.MouseDown += new MouseEventHandler(this.ActionGallavoMouseDown);
             //connect popup control's events
@@ -162,7 +162,7 @@ namespace BranoNex
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        protected void GallaVoKeyPreview(object sender, PreviewKeyDownEventArgs e)
+        protected void GallavoKeyPreview(object sender, PreviewKeyDownEventArgs e)
         {
             // Any key held with a modifier is not passed on here; Shift+F1 and Shift+F2 go through
             // OnKeyUp instead.

@@ -34,7 +34,7 @@ namespace BranoNex
         {
             this.BorderStyle = System.Windows.Forms.BorderStyle.None;
 
-            this.PreviewKeyDown += new PreviewKeyDownEventHandler(this.GallaVoKeyPreview);
+            this.PreviewKeyDown += new PreviewKeyDownEventHandler(this.GallavoKeyPreview);
 
             this.MouseDown += new MouseEventHandler(this.ActionGallavoMouseDown);
 
@@ -100,7 +100,7 @@ namespace BranoNex
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        protected void GallaVoKeyPreview(object sender, PreviewKeyDownEventArgs e)
+        protected void GallavoKeyPreview(object sender, PreviewKeyDownEventArgs e)
         {
             // Only Tab is forwarded from the preview. Movement keys and Return are handled in
             // OnKeyDown, so each key goes to the table once.
@@ -238,7 +238,7 @@ namespace BranoNex
         {
             CheckAlign = System.Drawing.ContentAlignment.MiddleCenter;
 
-            this.PreviewKeyDown += new PreviewKeyDownEventHandler(this.GallaVoKeyPreview);
+            this.PreviewKeyDown += new PreviewKeyDownEventHandler(this.GallavoKeyPreview);
 
             this.MouseDown += new MouseEventHandler(this.ActionGallavoMouseDown);
 
@@ -329,7 +329,7 @@ namespace BranoNex
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        protected void GallaVoKeyPreview(object sender, PreviewKeyDownEventArgs e)
+        protected void GallavoKeyPreview(object sender, PreviewKeyDownEventArgs e)
         {
             // what must not be allowed to exit the cell with no action
             if (((e.Modifiers & Keys.Shift) == Keys.Shift) ||
@@ -441,7 +441,7 @@ namespace BranoNex
         {
             CheckAlign = System.Drawing.ContentAlignment.MiddleCenter;
 
-            this.PreviewKeyDown += new PreviewKeyDownEventHandler(this.GallaVoKeyPreview);
+            this.PreviewKeyDown += new PreviewKeyDownEventHandler(this.GallavoKeyPreview);
 
             this.MouseDown += new MouseEventHandler(this.ActionGallavoMouseDown);
 
@@ -516,7 +516,7 @@ namespace BranoNex
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        protected void GallaVoKeyPreview(object sender, PreviewKeyDownEventArgs e)
+        protected void GallavoKeyPreview(object sender, PreviewKeyDownEventArgs e)
         {
             // what must not be allowed to exit the cell with no action
             if (((e.Modifiers & Keys.Shift) == Keys.Shift) ||

@@ -45,7 +45,7 @@ namespace BranoNex
             // The base stays two-state; the ThreeState property declared below hides it and has no
             // effect.
             base.ThreeState = false;
-            base.KeyPress += GallaVoKeyPress;
+            base.KeyPress += GallavoKeyPress;
             click.DoubleClick += ClickDoubleClick;
             click.MouseClick += ClickMouseClick;
 
@@ -166,7 +166,7 @@ namespace BranoNex
         {
             base.OnKeyUp(e);
         }
-        protected void GallaVoKeyPress(object sender, KeyPressEventArgs e)
+        protected void GallavoKeyPress(object sender, KeyPressEventArgs e)
         {
         }
         protected override void OnMouseClick(MouseEventArgs e)

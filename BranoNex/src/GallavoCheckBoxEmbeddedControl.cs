@@ -22,7 +22,7 @@ namespace BranoNex
         public GallavoCheckBoxEmbeddedControl()
         {
             CheckAlign = ContentAlignment.MiddleCenter;
-            PreviewKeyDown += new PreviewKeyDownEventHandler(GallaVoKeyPreview);
+            PreviewKeyDown += new PreviewKeyDownEventHandler(GallavoKeyPreview);
 
             MouseDown += new MouseEventHandler(ActionGallavoMouseDown);
             // The event field is empty while the constructor runs, so this branch never fires
@@ -135,7 +135,7 @@ namespace BranoNex
 
         }
 
-        protected void GallaVoKeyPreview(object sender, PreviewKeyDownEventArgs e)
+        protected void GallavoKeyPreview(object sender, PreviewKeyDownEventArgs e)
         {
             // Modified keys are ignored here so that they reach normal checkbox handling.
             if ((e.Modifiers & Keys.Shift) == Keys.Shift ||

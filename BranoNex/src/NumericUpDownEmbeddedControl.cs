@@ -25,7 +25,7 @@ namespace BranoNex
         {
             Font = new Font("Microsoft Sans Serif", 7F, FontStyle.Regular);
             this.Click += new EventHandler<EventArgs>(NUD_Click);
-            PreviewKeyDown += new PreviewKeyDownEventHandler(GallaVoKeyPreview);
+            PreviewKeyDown += new PreviewKeyDownEventHandler(GallavoKeyPreview);
             MouseDown += new MouseEventHandler(TLV_MouseDown);
             TextChanged += new EventHandler(numericUpDown1_TextChanged);
             // The list view is fetched lazily through the gallavoListView event, so it is looked up
@@ -423,7 +423,7 @@ namespace BranoNex
             base.OnKeyDown(e);
             return;
         }
-        protected void GallaVoKeyPreview(object sender, PreviewKeyDownEventArgs e)
+        protected void GallavoKeyPreview(object sender, PreviewKeyDownEventArgs e)
         {
             donotrevert = 0;
             oneupdownbuttons = false;

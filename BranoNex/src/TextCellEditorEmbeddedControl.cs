@@ -19,7 +19,7 @@ namespace BranoNex
             click.MouseDown += new MouseEventHandler(ActionGallavoMouseDown);
             ReadOnly = true;
             BorderStyle = BorderStyle.None;
-            PreviewKeyDown += new PreviewKeyDownEventHandler(GallaVoKeyPreview);
+            PreviewKeyDown += new PreviewKeyDownEventHandler(GallavoKeyPreview);
             if (gallavoListView != null)
                 tronlistview = gallavoListView();
         }
@@ -100,7 +100,7 @@ namespace BranoNex
         /// Tab and navigation keys are sent to the list from the preview stage, before the TextBox
         /// can use them to move the caret. Control and Alt combinations are ignored here.
         /// </summary>
-        protected void GallaVoKeyPreview(object sender, PreviewKeyDownEventArgs e)
+        protected void GallavoKeyPreview(object sender, PreviewKeyDownEventArgs e)
         {
             if ((e.Modifiers & Keys.Control) == Keys.Control || (e.Modifiers & Keys.Alt) == Keys.Alt)
             { return; }
