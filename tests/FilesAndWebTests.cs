@@ -86,7 +86,7 @@ public class FilesAndWebTests
         using (FormSelectFiles form = new FormSelectFiles())
         {
             TreeView tree = new TreeView();
-            form.PopulateTreeSE(tree, new[] { new TreeItem("/r/A", 0), new TreeItem("/r/A/A1", 1), new TreeItem("/r/B/B1/B2", 2), new TreeItem("/r/B", 0), new TreeItem("/r/B/B1", 1) });
+            form.PopulateTreeView(tree, new[] { new TreeItem("/r/A", 0), new TreeItem("/r/A/A1", 1), new TreeItem("/r/B/B1/B2", 2), new TreeItem("/r/B", 0), new TreeItem("/r/B/B1", 1) });
             TreeNode root = tree.Nodes["Root"];
             Assert.Equal("/r/A/A1", root.Nodes[0].Nodes[0].Text);
             // A folder whose parent level has not been seen yet hangs under the last one seen.

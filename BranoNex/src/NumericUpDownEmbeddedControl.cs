@@ -27,7 +27,7 @@ namespace BranoNex
             this.Click += new EventHandler<EventArgs>(NUD_Click);
             PreviewKeyDown += new PreviewKeyDownEventHandler(GallavoKeyPreview);
             MouseDown += new MouseEventHandler(TLV_MouseDown);
-            TextChanged += new EventHandler(numericUpDown1_TextChanged);
+            TextChanged += new EventHandler(NUD_TextChanged);
             // The list view is fetched lazily through the gallavoListView event, so it is looked up
             // again on first use. No handler can be attached while the constructor is still
             // running.
@@ -113,7 +113,7 @@ namespace BranoNex
             }
             base.WndProc(ref m);
         }
-        private void numericUpDown1_TextChanged(object sender, EventArgs e)
+        private void NUD_TextChanged(object sender, EventArgs e)
         {
             textchanged = true;
             InvalidateThis();

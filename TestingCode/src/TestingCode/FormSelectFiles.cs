@@ -67,7 +67,7 @@ namespace TestingCode
             }
 
             // Sorted so that each folder comes before its subfolders, and they before its next
-            // sibling: the separator sorts before any character. PopulateTreeSE hangs every item
+            // sibling: the separator sorts before any character. PopulateTreeView hangs every item
             // on the last node seen one level up.
             diritems.Sort((a, b) => string.Compare(a.Replace(Path.DirectorySeparatorChar, '\0'), b.Replace(Path.DirectorySeparatorChar, '\0'), StringComparison.OrdinalIgnoreCase));
 
@@ -78,7 +78,7 @@ namespace TestingCode
             }
 
 
-            PopulateTreeSE(treeViewDirSelection, treeitems);
+            PopulateTreeView(treeViewDirSelection, treeitems);
 
         }
 
@@ -88,7 +88,7 @@ namespace TestingCode
         /// Items must arrive parent first. Node text is the full folder path, which the click
         /// handler opens. Node keys are a running count.
         /// </summary>
-        public void PopulateTreeSE(TreeView tree, ICollection<TreeItem> items)
+        public void PopulateTreeView(TreeView tree, ICollection<TreeItem> items)
         {
             tree.Nodes.Clear();
             tree.Nodes.Add("Root", sourcedir);
